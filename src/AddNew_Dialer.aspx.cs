@@ -1,0 +1,577 @@
+using System;
+using System.Configuration;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+
+namespace LANRERIA
+{
+    public partial class PreQualified_Dialer : System.Web.UI.Page
+    {
+        //local connection
+        public string constring = ConfigurationManager.ConnectionStrings["conString"].ConnectionString;
+        string userid = "";
+        string username = "";
+        string mob = "";
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+            if (Request.QueryString["userLogin"] != null)
+            {
+                using (SqlConnection sqlCon = new SqlConnection(constring))
+                {
+
+                    using (SqlCommand cmd = new SqlCommand())
+                    {
+
+                        username = Request.QueryString["userLogin"].ToString();
+                        string getaccount = "SELECT top 1 SRNO FROM  t_user where NGUCC=@userLogin";
+                        SqlDataAdapter resultaccount = new SqlDataAdapter(getaccount, sqlCon);
+                        resultaccount.SelectCommand.Parameters.AddWithValue("@userLogin", username);
+                        DataTable dtaccount = new DataTable();
+                        resultaccount.Fill(dtaccount);
+                        if (dtaccount.Rows.Count > 0)
+                        {
+                            userid = dtaccount.Rows[0]["SrNo"].ToString();
+                        }
+                    }
+                }
+            }
+            else if (Session["UserID"] != null)
+            {
+                userid = Session["UserID"].ToString();
+            }
+            else
+            {
+
+                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Error! Please use external CRM link and serach with mobile number.');", true);
+
+            }
+            if (Request.QueryString["ANI"] != null)
+            {
+                mob = Request.QueryString["ANI"].ToString();
+            }
+            else
+            {
+
+                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Error! Please use external CRM link and serach with mobile number.');", true);
+
+            }
+
+            if (!IsPostBack)
+            {
+                clear();
+
+                fillddl();
+
+                filldata();
+            }
+        }
+
+
+        void fillddl()
+        {
+
+            DataTable dt = new DataTable();
+            DataTable dt2 = new DataTable();
+            DataTable dt3 = new DataTable();
+            DataTable dt4 = new DataTable();
+            DataTable dt5 = new DataTable();
+            using (SqlConnection con = new SqlConnection(constring))
+            {
+                using (SqlCommand cmd = new SqlCommand())
+                {
+
+                    cmd.CommandText = "Select srno,callstatus from t_callstatus WHERE CATEGORY = 1 order by srno";
+                    cmd.Connection = con;
+                    SqlDataAdapter da = new SqlDataAdapter(cmd);
+                    da.Fill(dt);
+                    ddlcalstatus.DataSource = dt;
+                    ddlcalstatus.DataTextField = "callstatus";
+                    ddlcalstatus.DataValueField = "srno";
+                    ddlcalstatus.DataBind();
+
+
+
+                    cmd.CommandText = "Select showroom from t_showroom order by showroom";
+                    cmd.Connection = con;
+                    SqlDataAdapter da3 = new SqlDataAdapter(cmd);
+                    da3.Fill(dt2);
+                    txtShwsercntr.DataSource = dt2;
+                    txtShwsercntr.DataTextField = "showroom";
+                    txtShwsercntr.DataValueField = "showroom";
+                    txtShwsercntr.DataBind();
+                    txtShwsercntr.Items.Insert(0, new ListItem("SELECT", ""));
+
+                    cmd.CommandText = "Select brand from brands order by brand";
+                    cmd.Connection = con;
+                    SqlDataAdapter da1 = new SqlDataAdapter(cmd);
+                    da1.Fill(dt3);
+                    ddlbrands.DataSource = dt3;
+                    ddlbrands.DataTextField = "brand";
+                    ddlbrands.DataValueField = "brand";
+                    ddlbrands.DataBind();
+                    ddlbrands.Items.Insert(0, new ListItem("SELECT", ""));
+
+                    cmd.CommandText = "Select line from line order by line";
+                    cmd.Connection = con;
+                    SqlDataAdapter da2 = new SqlDataAdapter(cmd);
+                    da2.Fill(dt4);
+                    ddlLine.DataSource = dt4;
+                    ddlLine.DataTextField = "line";
+                    ddlLine.DataValueField = "line";
+                    ddlLine.DataBind();
+                    ddlLine.Items.Insert(0, new ListItem("SELECT", ""));
+
+                    cmd.CommandText = "Select status from nonqualified order by status";
+                    cmd.Connection = con;
+                    SqlDataAdapter da4 = new SqlDataAdapter(cmd);
+                    da4.Fill(dt5);
+                    ddlNonQualified.DataSource = dt5;
+                    ddlNonQualified.DataTextField = "status";
+                    ddlNonQualified.DataValueField = "status";
+                    ddlNonQualified.DataBind();
+                    ddlNonQualified.Items.Insert(0, new ListItem("SELECT", ""));
+                }
+            }
+
+
+
+
+        }
+        void filldata()
+        {
+            try
+            {
+                using (SqlConnection con = new SqlConnection(constring))
+                {
+                    using (SqlCommand cmd = new SqlCommand())
+                    {
+                        cmd.Connection = con;
+
+                        string getdata = "";
+                        lblError.Text = "";
+                        if (con != null && con.State == ConnectionState.Closed)
+                        {
+                            con.Open();
+                        }
+                        getdata = "SELECT top 1 * FROM  dbo.t_data where right(mobile,10) =right(@mob,10)  order by srno desc";
+                        SqlDataAdapter result = new SqlDataAdapter(getdata, con);
+                        result.SelectCommand.Parameters.AddWithValue("@mob", mob);
+                        DataTable dt = new DataTable();
+                        result.Fill(dt);
+                        if (dt.Rows.Count > 0)
+                        {
+                            string srno = dt.Rows[0]["SrNo"].ToString();
+                            //lock
+                            string updateduplicates = "Update t_data set Locked='Y' where Srno =" + srno;
+                            SqlCommand c = new SqlCommand(updateduplicates, con);
+                            c.ExecuteNonQuery();
+                            //end
+                            txtsrno.Text = dt.Rows[0]["SrNo"].ToString();
+                            txtenquirytype.Text = dt.Rows[0]["Enquiry_Type"].ToString();
+                            txtleadsource.Text = dt.Rows[0]["LeadSource"].ToString();
+                            txtemcreferencenumber.Text = dt.Rows[0]["EMSreferencenumber"].ToString();
+                            txtsal.Text = dt.Rows[0]["Title"].ToString();
+                            txtfirstname.Text = dt.Rows[0]["FirstName"].ToString();
+                            txtLastname.Text = dt.Rows[0]["LastName"].ToString();
+                            txtPOBox.Text = dt.Rows[0]["POBox"].ToString();
+                            txtAddress.Text = dt.Rows[0]["Address"].ToString();
+                            txtCity.Text = dt.Rows[0]["City"].ToString();
+                            txtMob.Text = dt.Rows[0]["Mobile"].ToString();
+                            txtTelephone.Text = dt.Rows[0]["Telephone"].ToString();
+                            txtAltNumber.Text = dt.Rows[0]["AltNumber"].ToString();
+                            txtEmail.Text = dt.Rows[0]["Email"].ToString();
+                            txtAltEmail.Text = dt.Rows[0]["AltEmail"].ToString();
+                            lblbrand.Text = dt.Rows[0]["Brand"].ToString() + " " + dt.Rows[0]["Line"].ToString();
+                            if (dt.Rows[0]["Country"].ToString() != "")
+                            {
+                                ddlCountry.SelectedValue = dt.Rows[0]["Country"].ToString();
+                                DataTable dt2 = new DataTable();
+                                SqlCommand countryCmd = new SqlCommand("Select showroom from t_showroom where country = @country  order by showroom", con);
+                                countryCmd.Parameters.AddWithValue("@country", dt.Rows[0]["Country"].ToString());
+                                SqlDataAdapter da3 = new SqlDataAdapter(countryCmd);
+                                da3.Fill(dt2);
+                                txtShwsercntr.DataSource = dt2;
+                                txtShwsercntr.DataTextField = "showroom";
+                                txtShwsercntr.DataValueField = "showroom";
+                                txtShwsercntr.DataBind();
+                                txtShwsercntr.Items.Insert(0, new ListItem("SELECT", ""));
+                            }
+                            if (dt.Rows[0]["isNameConfirmed"].ToString() != "")
+                            {
+                                rblNameConfirmed.SelectedValue = dt.Rows[0]["isNameConfirmed"].ToString().Trim();
+                            }
+                            if (dt.Rows[0]["isgoodtimetotalk"].ToString() != "")
+                            {
+                                rblGoodTime.SelectedValue = dt.Rows[0]["isgoodtimetotalk"].ToString().Trim();
+                            }
+                            if (dt.Rows[0]["confirmbrandfortestdrive"].ToString() != "")
+                            {
+                                rbldidregistered.SelectedValue = dt.Rows[0]["confirmbrandfortestdrive"].ToString().Trim();
+                            }
+                           
+                            if (ddlbrands.Items.FindByValue(dt.Rows[0]["Brand"].ToString().Trim()) != null)
+                            {
+                                ddlbrands.SelectedValue = dt.Rows[0]["Brand"].ToString().Trim();
+                            }
+                            if (ddlLine.Items.FindByValue(dt.Rows[0]["line"].ToString().Trim()) != null)
+                            {
+                                ddlLine.SelectedValue = dt.Rows[0]["line"].ToString().Trim();
+                            }
+                            if (ddlNonQualified.Items.FindByValue(dt.Rows[0]["nonQualifiedReason"].ToString().Trim()) != null)
+                            {
+                                ddlNonQualified.SelectedValue = dt.Rows[0]["nonQualifiedReason"].ToString().Trim();
+                            }
+                            txtDealer.Text = dt.Rows[0]["Dealer"].ToString();
+                            txtModel.Text = dt.Rows[0]["Model"].ToString();
+                            txtShwsercntr.SelectedValue = dt.Rows[0]["Shrm_SvCtr"].ToString();
+                            txtEnquiry.Text = dt.Rows[0]["EnquiryDate"].ToString();
+                            txtCampaignSource.Text = dt.Rows[0]["CampaignSource"].ToString();
+                            txtcampaignMedium.Text = dt.Rows[0]["CampaignMedium"].ToString();
+                            txtuserComment.Text = dt.Rows[0]["User_Comments"].ToString();
+                            txtlastdate.Text = dt.Rows[0]["lastdatechecked"].ToString();
+                            txtClbDate.Text = dt.Rows[0]["callbackdate"].ToString();
+                            txtClbTime.Text = dt.Rows[0]["callbacktime"].ToString();
+                            ddlcalstatus.SelectedValue = dt.Rows[0]["callstatus"].ToString();
+                            Session["Callstatus"] = dt.Rows[0]["callstatus"].ToString();
+                            txtSummary.Value = dt.Rows[0]["description"].ToString();
+                            if (dt.Rows[0]["top3"].ToString() != "")
+                            {
+                                rbl3things.SelectedValue = dt.Rows[0]["top3"].ToString().Trim();
+                            }
+                            if (dt.Rows[0]["driver"].ToString() != "")
+                            {
+                                rbldriving.SelectedValue = dt.Rows[0]["driver"].ToString().Trim();
+                            }
+                            if (dt.Rows[0]["purposeofnew"].ToString() != "")
+                            {
+                                rblPurpose.SelectedValue = dt.Rows[0]["purposeofnew"].ToString().Trim();
+                            }
+                            if (dt.Rows[0]["currentvehicle"].ToString() != "")
+                            {
+                                rblCurrent.SelectedValue = dt.Rows[0]["currentvehicle"].ToString().Trim();
+                            }
+
+                            txtDontlikecurrent.Text = dt.Rows[0]["dontincurrent"].ToString();
+
+                            if (dt.Rows[0]["trading"].ToString() != "")
+                            {
+                                rbltrading.SelectedValue = dt.Rows[0]["trading"].ToString().Trim();
+                            }
+                            if (dt.Rows[0]["timeframe"].ToString() != "")
+                            {
+                                rbltimeframe.SelectedValue = dt.Rows[0]["timeframe"].ToString().Trim();
+                            }
+                            if (dt.Rows[0]["drivinglicense"].ToString() != "")
+                            {
+                                rbldrivinglicense.SelectedValue = dt.Rows[0]["drivinglicense"].ToString().Trim();
+                            }
+                            txtAppointmentdate.Text = dt.Rows[0]["appointmentdate"].ToString();
+                            txtAppointmentTime.Text = dt.Rows[0]["appointmenttime"].ToString();
+
+
+
+
+                            string sql = "select top 5 a.srno,b.callstatus as callstatus,a.lastdatechecked,a.Description,c.fullname from t_audit as a INNER JOIN t_callstatus as b on a.callstatus = b.srno INNER JOIN t_user as c on userid = c.srno where a.srno = " + srno + " order by a.lastdatechecked desc";
+                            SqlDataAdapter sda = new SqlDataAdapter(sql, con);
+                            DataSet dset = new DataSet();
+                            sda.Fill(dset);
+                            gvAudit.DataSource = dset;
+                            gvAudit.DataBind();
+
+                        }
+                        else
+                        {
+                            ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please use external Data');", true);
+                        }
+                        if (con != null && con.State == ConnectionState.Closed)
+                        {
+                            con.Close();
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('" + ex.Message + "');", true);
+                lblError.Text = ex.Message;
+            }
+
+        }
+
+
+        protected void btnSubmit_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                string qualified = "";
+                if (ddlCountry.SelectedValue == "")
+                {
+                    lblError.Text = "Please select the proper country. ";
+                    ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please select the proper country.');", true);
+                    return;
+                }
+                if (ddlcalstatus.SelectedValue != "5")
+
+                {
+                    string calserieslocked = Session["Callstatus"].ToString();
+                    if (ddlcalstatus.SelectedValue == calserieslocked)
+                    {
+
+                        lblError.Text = "Please change the callstatus";
+                        ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please change the callstatus');", true);
+
+                        return;
+                    }
+
+                    if (ddlbrands.SelectedValue == "")
+                    {
+                        ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please enter the Vehicle brand');", true);
+                        ddlbrands.Focus();
+                        return;
+                    }
+                    if (ddlLine.SelectedValue == "")
+                    {
+                        ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please enter the Vehicle Line.');", true);
+                        ddlLine.Focus();
+                        return;
+                    }
+                    if (ddlcalstatus.SelectedValue == "13" || ddlcalstatus.SelectedValue == "20" || ddlcalstatus.SelectedValue == "21" ||
+                        ddlcalstatus.SelectedValue == "23" ||
+                        ddlcalstatus.SelectedValue == "47" || ddlcalstatus.SelectedValue == "48")
+                    {
+                        qualified = "NO";
+                        if (ddlNonQualified.SelectedValue == "")
+                        {
+                            ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please select non qualified reason');", true);
+                            ddlNonQualified.Focus();
+                            return;
+                        }
+                     }
+
+                    if (ddlcalstatus.SelectedValue == "3" || ddlcalstatus.SelectedValue == "22" || ddlcalstatus.SelectedValue == "24" ||
+                        ddlcalstatus.SelectedValue == "25" || ddlcalstatus.SelectedValue == "26")
+                    {
+                        qualified = "YES";
+                        if (txtfirstname.Text == "")
+                        {
+                            ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please enter the Firstname');", true);
+                            txtfirstname.Focus();
+                            return;
+                        }
+                        if (txtShwsercntr.SelectedValue == "")
+                        {
+                            ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please enter the Showroom Location');", true);
+                            txtShwsercntr.Focus();
+                            return;
+                        }
+                        if (txtCity.Text == "")
+                        {
+                            ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please enter the City');", true);
+                            txtCity.Focus();
+                            return;
+                        }
+                        if (txtMob.Text == "")
+                        {
+                            ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please enter the Mobile');", true);
+                            txtMob.Focus();
+                            return;
+                        }
+                        if (!(txtMob.Text.Length > 4))
+                        {
+                            ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Invalid mobile number');", true);
+                            txtMob.Focus();
+                            return;
+                        }
+                        if (txtEmail.Text == "")
+                        {
+                            ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please enter the Email');", true);
+                            txtEmail.Focus();
+                            return;
+                        }
+
+                    }
+                    using (SqlConnection con = new SqlConnection(constring))
+                    {
+
+                        if (con != null && con.State == ConnectionState.Closed)
+                        {
+                            con.Open();
+                        }
+                        if (txtsrno.Text != "")
+                        {
+                            SqlCommand cmd = new SqlCommand("sp_Update", con);
+                            cmd.CommandType = CommandType.StoredProcedure;
+                            
+                            cmd.Parameters.Add("@srno", SqlDbType.NVarChar).Value = txtsrno.Text;
+                            cmd.Parameters.Add("@Title", SqlDbType.NVarChar).Value = txtsal.Text;
+                            cmd.Parameters.Add("@FirstName", SqlDbType.NVarChar).Value = txtfirstname.Text;
+                            cmd.Parameters.Add("@LastName", SqlDbType.NVarChar).Value = txtLastname.Text;
+                            cmd.Parameters.Add("@POBox", SqlDbType.NVarChar).Value = txtPOBox.Text;
+                            cmd.Parameters.Add("@Address", SqlDbType.NVarChar).Value = txtAddress.Text;
+                            cmd.Parameters.Add("@City", SqlDbType.NVarChar).Value = txtCity.Text;
+                            cmd.Parameters.Add("@Mobile", SqlDbType.NVarChar).Value = txtMob.Text;
+                            cmd.Parameters.Add("@Telephone", SqlDbType.NVarChar).Value = txtTelephone.Text;
+                            cmd.Parameters.Add("@AltNumber", SqlDbType.NVarChar).Value = txtAltNumber.Text;
+                            cmd.Parameters.Add("@Email", SqlDbType.NVarChar).Value = txtEmail.Text;
+                            cmd.Parameters.Add("@AltEmail", SqlDbType.NVarChar).Value = txtAltEmail.Text;
+                            cmd.Parameters.Add("@Country", SqlDbType.NVarChar).Value = ddlCountry.SelectedValue;
+                            cmd.Parameters.Add("@nonQualifiedReason", SqlDbType.NVarChar).Value = ddlNonQualified.SelectedValue;
+                            if (rblNameConfirmed.SelectedValue != null)
+                            {
+                                cmd.Parameters.Add("@isNameConfirmed", SqlDbType.NVarChar).Value = rblNameConfirmed.SelectedValue.Trim();
+                            }
+                            else { cmd.Parameters.Add("@isNameConfirmed", SqlDbType.NVarChar).Value = ""; }
+                            cmd.Parameters.Add("@checkBrandifwrongname", SqlDbType.NVarChar).Value = "";
+                            if (rblGoodTime.SelectedValue != null)
+                            {
+                                cmd.Parameters.Add("@isgoodtimetotalk", SqlDbType.NVarChar).Value = rblGoodTime.SelectedValue.Trim();
+                            }
+                            else { cmd.Parameters.Add("@isgoodtimetotalk", SqlDbType.NVarChar).Value = ""; }
+                            if (rbldidregistered.SelectedValue != null)
+                            {
+                                cmd.Parameters.Add("@confirmbrandfortestdrive", SqlDbType.NVarChar).Value = rbldidregistered.SelectedValue.Trim();
+                            }
+                            else { cmd.Parameters.Add("@confirmbrandfortestdrive", SqlDbType.NVarChar).Value = ""; }
+
+                            cmd.Parameters.Add("@Shrm_SvCtr", SqlDbType.NVarChar).Value = txtShwsercntr.SelectedValue;
+                            cmd.Parameters.Add("@Dealer", SqlDbType.NVarChar).Value = txtDealer.Text;
+                            cmd.Parameters.Add("@Brand", SqlDbType.NVarChar).Value = ddlbrands.SelectedValue;
+                            cmd.Parameters.Add("@Line", SqlDbType.NVarChar).Value = ddlLine.SelectedValue;
+                            cmd.Parameters.Add("@Model", SqlDbType.NVarChar).Value = txtModel.Text;
+                            cmd.Parameters.Add("@callstatus", SqlDbType.NVarChar).Value = ddlcalstatus.SelectedValue;
+                            cmd.Parameters.Add("@userid", SqlDbType.NVarChar).Value = Convert.ToInt32(userid);
+                            cmd.Parameters.Add("@description", SqlDbType.NVarChar).Value = txtSummary.Value;
+                            cmd.Parameters.Add("@callbackdate", SqlDbType.NVarChar).Value = txtClbDate.Text;
+                            if (txtClbDate.Text != "")
+                            {
+                                cmd.Parameters.Add("@callbacktime", SqlDbType.NVarChar).Value = txtClbTime.Text;
+                            }
+                            else
+                            {
+                                cmd.Parameters.Add("@callbacktime", SqlDbType.NVarChar).Value = "";
+                            }
+                            if (rbl3things.SelectedValue != null)
+                            {
+                                cmd.Parameters.Add("@top3", SqlDbType.NVarChar).Value = rbl3things.SelectedValue.Trim();
+                            }
+                            else { cmd.Parameters.Add("@top3", SqlDbType.NVarChar).Value = ""; }
+                            if (rbldriving.SelectedValue != null)
+                            {
+                                cmd.Parameters.Add("@driver", SqlDbType.NVarChar).Value = rbldriving.SelectedValue.Trim();
+                            }
+                            else { cmd.Parameters.Add("@driver", SqlDbType.NVarChar).Value = ""; }
+                            if (rblPurpose.SelectedValue != null)
+                            {
+                                cmd.Parameters.Add("@purposeofnew", SqlDbType.NVarChar).Value = rblPurpose.SelectedValue.Trim();
+                            }
+                            else { cmd.Parameters.Add("@purposeofnew", SqlDbType.NVarChar).Value = ""; }
+                            if (rblCurrent.SelectedValue != null)
+                            {
+                                cmd.Parameters.Add("@currentvehicle", SqlDbType.NVarChar).Value = rblCurrent.SelectedValue.Trim();
+                            }
+                            else { cmd.Parameters.Add("@currentvehicle", SqlDbType.NVarChar).Value = ""; }
+
+                            if (rbltrading.SelectedValue != null)
+                            {
+                                cmd.Parameters.Add("@trading", SqlDbType.NVarChar).Value = rbltrading.SelectedValue.Trim();
+                            }
+                            else { cmd.Parameters.Add("@trading", SqlDbType.NVarChar).Value = ""; }
+                            cmd.Parameters.Add("@dontincurrent", SqlDbType.NVarChar).Value = txtDontlikecurrent.Text;
+                            if (rbltimeframe.SelectedValue != null)
+                            {
+                                cmd.Parameters.Add("@timeframe", SqlDbType.NVarChar).Value = rbltimeframe.SelectedValue.Trim();
+                            }
+                            else { cmd.Parameters.Add("@timeframe", SqlDbType.NVarChar).Value = ""; }
+                            if (rbldrivinglicense.SelectedValue != null)
+                            {
+                                cmd.Parameters.Add("@drivinglicense", SqlDbType.NVarChar).Value = rbldrivinglicense.SelectedValue.Trim();
+                            }
+                            else { cmd.Parameters.Add("@drivinglicense", SqlDbType.NVarChar).Value = ""; }
+                            cmd.Parameters.Add("@isQualified", SqlDbType.NVarChar).Value = qualified;
+                            cmd.Parameters.Add("@appointmentdate", SqlDbType.NVarChar).Value = txtAppointmentdate.Text;
+                            if (txtAppointmentdate.Text != "")
+                            {
+                                cmd.Parameters.Add("@appointmenttime", SqlDbType.NVarChar).Value = txtAppointmentTime.SelectedValue;
+                            }
+                            else
+                            {
+                                cmd.Parameters.Add("@appointmenttime", SqlDbType.NVarChar).Value = "";
+                            }
+                            cmd.ExecuteNonQuery();
+                            if (con != null && con.State == ConnectionState.Open)
+                            {
+                                con.Close();
+                            }
+                            clear();
+                            lblError.Text = "SUBMITTED!!! ";
+                            ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('SUBMITTED');", true);
+                            if (con != null && con.State == ConnectionState.Open)
+                            {
+                                con.Close();
+                            }
+                        }
+                        
+                        else
+                        {
+                            lblError.Text = "NOT SUBMITTED. PLEASE TRY AGAIN ";
+                            ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('NOT SUBMITTED. PLEASE TRY AGAIN');", true);
+                        }
+                        if (con != null && con.State == ConnectionState.Open)
+                        {
+                            con.Close();
+                        }
+
+                    }
+                }
+                else
+                {
+                    lblError.Text = "Please change the callstatus from Not Called";
+                    ddlcalstatus.Focus();
+                    ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please change the callstatus from Not Called');", true);
+                }
+
+            }
+            catch (Exception ex)
+            {
+                lblError.Text = "NOT SUBMITTED!!! " + ex.Message;
+                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('NOT SUBMITTED!!! " + ex.Message + "');", true);
+            }
+        }
+        protected void Menu1_MenuItemClick(object sender, MenuEventArgs e)
+        {
+            for (int i = 0; i <= (Menu1.Items.Count - 1); i++)
+            {
+                if (i == Convert.ToInt32(e.Item.Value))
+                {
+                    MultiView1.ActiveViewIndex = i;
+
+                }
+            }
+        }
+        void clear()
+        {
+            rbl3things.SelectedValue = "";
+            rblCurrent.SelectedValue = "";
+            rbldidregistered.SelectedValue = "";
+            rbldriving.SelectedValue = "";
+            rbldrivinglicense.SelectedValue = "";
+            rblGoodTime.SelectedValue = "";
+            rblNameConfirmed.SelectedValue = "";
+            rblPurpose.SelectedValue = "";
+            rbltimeframe.SelectedValue = "";
+            rbltrading.SelectedValue = "";
+        }
+
+        protected void ddlbrands_SelectedIndexChanged(object sender, EventArgs e)
+        {
+
+        }
+    }
+}
