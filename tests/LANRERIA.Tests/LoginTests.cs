@@ -6,10 +6,18 @@ namespace LANRERIA.Tests;
 public class LoginTests(Site site)
 {
     [Fact]
-    public void EmptyPasswordIsRefused()
+    public void AdminGoesToReportBucketAndAgentToAgentBucket()
     {
-        var browser = new Browser(site).Login("admin", "");
-        Assert.Equal("Please fill all fields", browser.Text("lblError"));
+        Assert.Equal("/ReportBucket.aspx?U=1", new Browser(site).Login("admin", "admin123").Location);
+        int agent = site.Agent("login1");
+        Assert.Equal("/AgentBucket.aspx?U=" + agent, new Browser(site).Login("login1", "pw").Location);
+    }
+
+    [Fact]
+    public void WrongOrMissingPasswordIsRefused()
+    {
+        Assert.Equal("UserName or password missmatch.", new Browser(site).Login("admin", "wrong").Text("lblError"));
+        Assert.Equal("Please fill all fields", new Browser(site).Login("admin", "").Text("lblError"));
     }
 
     [Fact]

@@ -115,9 +115,10 @@ public class Browser
         return this;
     }
 
-    /// <summary>The full name of a control whose name ends with the given ID.</summary>
+    /// <summary>The full name of a control (input name or postback target) that ends with the given ID.</summary>
     public string Name(string id) =>
-        Regex.Matches(Html, "name=\"([^\"]*)\"").Select(m => m.Groups[1].Value).FirstOrDefault(n => n == id || n.EndsWith("$" + id)) ?? id;
+        Regex.Matches(Html, "name=\"([^\"]*)\"|__doPostBack\\(&#39;([^&]*)&#39;").Select(m => m.Groups[1].Value + m.Groups[2].Value)
+            .FirstOrDefault(n => n == id || n.EndsWith("$" + id)) ?? id;
 
     /// <summary>The form's current values: hidden and text inputs, checked boxes, selected options, text areas.</summary>
     public Dictionary<string, string> Fields()

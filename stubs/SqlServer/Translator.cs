@@ -1,0 +1,305 @@
+// Stand-in for Microsoft SQL Server (TDS over TCP, executing through SQLite), because SQL Server
+// cannot be had on these Linux machines. This file turns the T-SQL this project uses into SQLite SQL:
+// exactly the constructs listed in the project's design (PLAN section 3), nothing more.
+using System.Text;
+
+namespace SqlServer;
+
+enum K { Word, Quoted, Str, Num, Param, Op, Raw }
+
+sealed class Tok
+{
+    public K K; public string T; public int P = -1, E = -1;   // kind, text (unquoted for Str/Quoted), source span
+    public Tok(K k, string t, int p = -1, int e = -1) { K = k; T = t; P = p; E = e; }
+    public bool W(string w) => K == K.Word && string.Equals(T, w, StringComparison.OrdinalIgnoreCase);
+    public bool Is(string op) => K == K.Op && T == op;
+    public bool Name => K == K.Word || K == K.Quoted;
+    public override string ToString() => K switch
+    {
+        K.Str => "'" + T.Replace("'", "''") + "'",
+        K.Quoted => T.Contains(']') ? "\"" + T.Replace("\"", "\"\"") + "\"" : "[" + T + "]",
+        K.Param => T.ToLowerInvariant(),          // parameter names match case-insensitively
+        _ => T
+    };
+}
+
+static class Translator
+{
+    public static List<Tok> Lex(string s)
+    {
+        var r = new List<Tok>();
+        int i = 0, n = s.Length;
+        while (i < n)
+        {
+            char c = s[i]; int st = i;
+            if (char.IsWhiteSpace(c)) { i++; continue; }
+            if (c == '-' && i + 1 < n && s[i + 1] == '-') { while (i < n && s[i] != '\n') i++; continue; }
+            if (c == '/' && i + 1 < n && s[i + 1] == '*') { int e = s.IndexOf("*/", i + 2); i = e < 0 ? n : e + 2; continue; }
+            if ((c == 'N' || c == 'n') && i + 1 < n && s[i + 1] == '\'') { i++; c = '\''; }
+            if (c == '\'' || c == '[' || c == '"')
+            {
+                char close = c == '[' ? ']' : c;
+                var sb = new StringBuilder(); i++;
+                while (i < n)
+                {
+                    if (s[i] == close) { if (i + 1 < n && s[i + 1] == close) { sb.Append(close); i += 2; continue; } i++; break; }
+                    sb.Append(s[i++]);
+                }
+                r.Add(new Tok(c == '\'' ? K.Str : K.Quoted, sb.ToString(), st, i));
+            }
+            else if (c == '@' || char.IsLetter(c) || c == '_' || c == '#')
+            {
+                i++;
+                while (i < n && (char.IsLetterOrDigit(s[i]) || "_@#$".Contains(s[i]))) i++;
+                r.Add(new Tok(c == '@' ? K.Param : K.Word, s[st..i], st, i));
+            }
+            else if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(s[i + 1])))
+            {
+                while (i < n && (char.IsLetterOrDigit(s[i]) || s[i] == '.')) i++;
+                r.Add(new Tok(K.Num, s[st..i], st, i));
+            }
+            else
+            {
+                i++;
+                if (i < n && ((c == '<' && (s[i] == '=' || s[i] == '>')) || ((c == '>' || c == '!') && s[i] == '=') || (c == '|' && s[i] == '|'))) i++;
+                r.Add(new Tok(K.Op, s[st..i], st, i));
+            }
+        }
+        return r;
+    }
+
+    // T-SQL needs no ';' between statements: a new one starts at INSERT/UPDATE/DELETE/CREATE,
+    // at SET NOCOUNT and at a SELECT that does not continue an INSERT ... SELECT or a UNION.
+    public static List<List<Tok>> Split(List<Tok> t)
+    {
+        var res = new List<List<Tok>>(); var cur = new List<Tok>(); int depth = 0;
+        for (int i = 0; i < t.Count; i++)
+        {
+            var x = t[i];
+            if (x.Is("(")) depth++; else if (x.Is(")")) depth--;
+            if (depth == 0 && x.Is(";")) { if (cur.Count > 0) res.Add(cur); cur = new List<Tok>(); continue; }
+            if (depth == 0 && cur.Count > 0 && StartsStatement(cur, t, i)) { res.Add(cur); cur = new List<Tok>(); }
+            cur.Add(x);
+        }
+        if (cur.Count > 0) res.Add(cur);
+        return res;
+    }
+
+    static bool StartsStatement(List<Tok> cur, List<Tok> t, int i)
+    {
+        var x = t[i];
+        if (x.W("insert") || x.W("update") || x.W("delete") || x.W("create")) return true;
+        if (x.W("set")) return i + 1 < t.Count && t[i + 1].W("nocount");
+        if (!x.W("select")) return false;
+        var prev = cur[^1];
+        if (prev.W("union") || prev.W("all") || prev.W("except") || prev.W("intersect")) return false;
+        return !(cur[0].W("insert") && !cur.Any(c => c.W("values") || c.W("select")));
+    }
+
+    static int Match(List<Tok> t, int open)
+    {
+        for (int d = 0, i = open; i < t.Count; i++)
+        {
+            if (t[i].Is("(")) d++;
+            else if (t[i].Is(")") && --d == 0) return i;
+        }
+        return t.Count - 1;
+    }
+
+    static int MatchBack(List<Tok> t, int close)
+    {
+        for (int d = 0, i = close; i >= 0; i--)
+        {
+            if (t[i].Is(")")) d++;
+            else if (t[i].Is("(") && --d == 0) return i;
+        }
+        return 0;
+    }
+
+    // [db].[dbo].[X], [a].[b].[X], dbo.X -> X
+    public static void DropPrefixes(List<Tok> t)
+    {
+        for (int i = 0; i + 2 < t.Count; i++)
+        {
+            if ((i > 0 && t[i - 1].Is(".")) || !t[i].Name || !t[i + 1].Is(".") || !t[i + 2].Name) continue;
+            if (t[i].T.Equals("dbo", StringComparison.OrdinalIgnoreCase)) t.RemoveRange(i, 2);
+            else if (i + 4 < t.Count && t[i + 3].Is(".") && t[i + 4].Name) t.RemoveRange(i, 4);
+        }
+    }
+
+    static readonly string[] StringFuncs = { "str", "left", "right", "ltrim", "rtrim", "upper", "lower", "substring", "replace" };
+
+    public static string Translate(List<Tok> src)
+    {
+        var t = new List<Tok>(src);
+        DropPrefixes(t);
+        // functions
+        for (int i = 0; i + 1 < t.Count; i++)
+        {
+            if (t[i].K != K.Word || !t[i + 1].Is("(")) continue;
+            if (t[i].W("getdate") && i + 2 < t.Count && t[i + 2].Is(")"))
+            { t.RemoveRange(i, 3); t.Insert(i, new Tok(K.Raw, "(datetime('now','localtime'))")); }
+            else if (t[i].W("isnull")) t[i] = new Tok(K.Word, "ifnull");
+            else if (t[i].W("cast"))
+            {
+                int m = Match(t, i + 1);
+                if (m >= 3 && t[m - 1].W("date") && t[m - 2].W("as")) { t.RemoveRange(m - 2, 2); t[i] = new Tok(K.Word, "todate"); }
+            }
+        }
+        if (t.Count > 2 && t[0].W("create") && t[1].W("table")) t = FixTable(t);
+        Concat(t);
+        return Emit(Top(t));
+    }
+
+    // '+' beside a string literal (or a string function's result) is concatenation: '||', and so is
+    // every '+' of the same chain (a + b + 'x').
+    static void Concat(List<Tok> t)
+    {
+        var plus = new List<(int at, int ls, int re, bool str)>();
+        for (int i = 1; i + 1 < t.Count; i++)
+        {
+            if (!t[i].Is("+")) continue;
+            var (ls, lstr) = LeftOperand(t, i - 1);
+            if (ls < 0) continue;
+            var (re, rstr) = RightOperand(t, i + 1);
+            if (re < 0) continue;
+            plus.Add((i, ls, re, lstr || rstr));
+        }
+        for (int a = 0; a < plus.Count;)
+        {
+            int b = a;
+            while (b + 1 < plus.Count && plus[b].re + 1 == plus[b + 1].at) b++;
+            if (plus.Skip(a).Take(b - a + 1).Any(p => p.str))
+                for (int k = a; k <= b; k++) t[plus[k].at] = new Tok(K.Op, "||");
+            a = b + 1;
+        }
+    }
+
+    static bool IsFunc(Tok f) => f.K == K.Word && StringFuncs.Any(f.W);
+
+    static (int, bool) LeftOperand(List<Tok> t, int e)
+    {
+        var x = t[e];
+        if (x.Is(")"))
+        {
+            int o = MatchBack(t, e);
+            if (o > 0 && t[o - 1].K == K.Word) return (o - 1, IsFunc(t[o - 1]));
+            return (o, false);
+        }
+        if (x.K == K.Str) return (e, true);
+        if (x.K is K.Num or K.Param or K.Raw) return (e, false);
+        if (x.Name) return (e >= 2 && t[e - 1].Is(".") ? e - 2 : e, false);
+        return (-1, false);
+    }
+
+    static (int, bool) RightOperand(List<Tok> t, int s)
+    {
+        var x = t[s];
+        if (x.K == K.Word && s + 1 < t.Count && t[s + 1].Is("(")) return (Match(t, s + 1), IsFunc(x));
+        if (x.Is("(")) return (Match(t, s), false);
+        if (x.K == K.Str) return (s, true);
+        if (x.K is K.Num or K.Param or K.Raw) return (s, false);
+        if (x.Name) return (s + 2 < t.Count && t[s + 1].Is(".") ? s + 2 : s, false);
+        return (-1, false);
+    }
+
+    // SELECT [DISTINCT] TOP n ... -> SELECT ... LIMIT n at the end of that select (statement or subquery)
+    static List<Tok> Top(List<Tok> t)
+    {
+        var o = new List<Tok>(); var pending = new Dictionary<int, string>(); int depth = 0;
+        for (int i = 0; i < t.Count; i++)
+        {
+            var x = t[i];
+            if (x.W("top") && i > 0 && (t[i - 1].W("select") || t[i - 1].W("distinct") || t[i - 1].W("all")) && i + 1 < t.Count)
+            {
+                if (t[i + 1].Is("(")) { int m = Match(t, i + 1); pending[depth] = Emit(t.GetRange(i + 2, m - i - 2)); i = m; }
+                else pending[depth] = t[++i].ToString();
+                continue;
+            }
+            if (x.Is("(")) depth++;
+            if (x.Is(")"))
+            {
+                if (pending.Remove(depth, out var n)) { o.Add(new Tok(K.Word, "LIMIT")); o.Add(new Tok(K.Raw, n)); }
+                depth--;
+            }
+            o.Add(x);
+        }
+        if (pending.Remove(0, out var n0)) { o.Add(new Tok(K.Word, "LIMIT")); o.Add(new Tok(K.Raw, n0)); }
+        return o;
+    }
+
+    static readonly string[] TextTypes = { "char", "varchar", "nchar", "nvarchar", "text", "ntext" };
+
+    // CREATE TABLE: IDENTITY -> INTEGER PRIMARY KEY AUTOINCREMENT, text columns COLLATE NOCASE,
+    // (max) dropped, CLUSTERED dropped.
+    static List<Tok> FixTable(List<Tok> t)
+    {
+        int open = t.FindIndex(x => x.Is("("));
+        if (open < 0) return t;
+        int close = Match(t, open);
+        var items = new List<List<Tok>>(); var cur = new List<Tok>();
+        for (int i = open + 1, d = 0; i < close; i++)
+        {
+            if (t[i].Is("(")) d++; else if (t[i].Is(")")) d--;
+            if (d == 0 && t[i].Is(",")) { items.Add(cur); cur = new List<Tok>(); } else cur.Add(t[i]);
+        }
+        items.Add(cur);
+        string ident = null;
+        foreach (var it in items) if (it.Count > 1 && it.Any(x => x.W("identity"))) ident = it[0].T;
+        var o = t.GetRange(0, open + 1);
+        bool first = true;
+        foreach (var raw in items)
+        {
+            var it = raw.Where(x => !x.W("clustered") && !x.W("nonclustered")).ToList();
+            if (it.Count == 0) continue;
+            if (it[0].W("constraint") || it[0].W("primary") || it[0].W("unique") || it[0].W("foreign") || it[0].W("check"))
+            {
+                int pk = it.FindIndex(x => x.W("primary")), po = pk < 0 ? -1 : it.FindIndex(pk, x => x.Is("("));
+                if (po >= 0 && ident != null)
+                {
+                    var cols = it.GetRange(po + 1, Match(it, po) - po - 1).Where(x => x.Name && !x.W("asc") && !x.W("desc")).ToList();
+                    if (cols.Count == 1 && cols[0].T.Equals(ident, StringComparison.OrdinalIgnoreCase)) continue; // already the rowid key
+                }
+            }
+            else if (it.Count > 1)
+            {
+                int te = 2;
+                if (it.Count > 2 && it[2].Is("(")) te = Match(it, 2) + 1;
+                int id = it.FindIndex(x => x.W("identity"));
+                if (id >= 0)
+                {
+                    int idEnd = id + 1 < it.Count && it[id + 1].Is("(") ? Match(it, id + 1) : id;
+                    it.RemoveRange(id, idEnd - id + 1);
+                    int pk = it.FindIndex(x => x.W("primary"));
+                    if (pk >= 0 && pk + 1 < it.Count && it[pk + 1].W("key")) it.RemoveRange(pk, 2);
+                    it.RemoveRange(1, te - 1);
+                    it.Insert(1, new Tok(K.Raw, "INTEGER PRIMARY KEY AUTOINCREMENT"));
+                }
+                else if (TextTypes.Any(x => it[1].Name && it[1].T.Equals(x, StringComparison.OrdinalIgnoreCase)))
+                {
+                    if (te == 5 && it[3].W("max")) { it.RemoveRange(2, 3); te = 2; }
+                    int co = it.FindIndex(x => x.W("collate"));
+                    if (co >= 0 && co + 1 < it.Count) it[co + 1] = new Tok(K.Word, "NOCASE");
+                    else it.Insert(te, new Tok(K.Raw, "COLLATE NOCASE"));
+                }
+                else if (te == 5 && it[3].W("max")) it.RemoveRange(2, 3);
+            }
+            if (!first) o.Add(new Tok(K.Op, ","));
+            o.AddRange(it); first = false;
+        }
+        o.AddRange(t.Skip(close));
+        return o;
+    }
+
+    // keeps the source's spacing where tokens were adjacent (so SQLite names columns like "count(*)")
+    public static string Emit(IEnumerable<Tok> t)
+    {
+        var sb = new StringBuilder(); Tok prev = null;
+        foreach (var x in t)
+        {
+            if (prev != null && (prev.E < 0 || x.P != prev.E)) sb.Append(' ');
+            sb.Append(x); prev = x;
+        }
+        return sb.ToString();
+    }
+}
