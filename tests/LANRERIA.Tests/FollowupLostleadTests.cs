@@ -129,12 +129,12 @@ public class FollowupLostleadTests(Site site)
     {
         string name = "dl" + Guid.NewGuid().ToString("N")[..8];
         int agent = site.Agent(name);
-        string number = "05" + new Random().Next(1000000, 9999999) + "7";
-        site.Insert("t_lostleads", Cols, "Older", "Lead", "00966" + number[1..], "Saudi Arabia", "LD1-" + agent, "GMC", "Yukon", 49, agent);
-        int srno = site.Insert("t_lostleads", Cols, "Newer", "Lead", "+966" + number[1..], "Saudi Arabia", "LD2-" + agent, "GMC", "Yukon", 49, agent);
-        site.Insert("t_lostleads", Cols, "Other", "Lead", "00966" + number[1..^1] + "8", "Saudi Arabia", "LD3-" + agent, "GMC", "Yukon", 49, agent);
+        string number = "5" + new Random().Next(1000000, 9999999) + "7";
+        site.Insert("t_lostleads", Cols, "Older", "Lead", "00966" + number, "Saudi Arabia", "LD1-" + agent, "GMC", "Yukon", 49, agent);
+        int srno = site.Insert("t_lostleads", Cols, "Newer", "Lead", "+966" + number, "Saudi Arabia", "LD2-" + agent, "GMC", "Yukon", 49, agent);
+        site.Insert("t_lostleads", Cols, "Other", "Lead", "00966" + number[..^1] + "8", "Saudi Arabia", "LD3-" + agent, "GMC", "Yukon", 49, agent);
 
-        var browser = new Browser(site).Get($"lostleads_dialer.aspx?userLogin={name}-ngucc&ANI=9" + number);
+        var browser = new Browser(site).Get($"lostleads_dialer.aspx?userLogin={name}-ngucc&ANI=966" + number);
         Assert.Equal(srno.ToString(), browser.Value("txtsrno"));
         Assert.Equal("Newer", browser.Value("txtfirstname"));
         Assert.Equal("LD2-" + agent, browser.Value("txtemcreferencenumber"));
