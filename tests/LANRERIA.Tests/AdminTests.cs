@@ -144,14 +144,14 @@ public class AdminTests(Site site)
         var b = Upload(new Browser(site).Get("Import.aspx"), "btnUpload", "FileUploadControl", "Completdata.xlsx", file);
 
         Assert.Equal(" - 3 rows uploaded. 1 duplicates in the file. Total data is 4", b.Text("lblError"));
-        string Lead(string id, string column) => site.Sql("select " + column + " from t_data where EMSreferencenumber=$1", id)?.ToString();
-        Assert.Equal("00966551234567", Lead("IMP-1", "Mobile"));
-        Assert.Equal("0096599887766", Lead("IMP-2", "Mobile"));
-        Assert.Equal("0501234567", Lead("IMP-3", "Mobile"));
-        Assert.Equal("Imp1", Lead("IMP-1", "FirstName"));
+        string Stored(string id, string column) => site.Sql("select " + column + " from t_data where EMSreferencenumber=$1", id)?.ToString();
+        Assert.Equal("00966551234567", Stored("IMP-1", "Mobile"));
+        Assert.Equal("0096599887766", Stored("IMP-2", "Mobile"));
+        Assert.Equal("0501234567", Stored("IMP-3", "Mobile"));
+        Assert.Equal("Imp1", Stored("IMP-1", "FirstName"));
         Assert.Equal(3L, site.Sql("select count(*) from t_data where EMSreferencenumber like 'IMP-%' and callstatus=5 and Locked='N'"));
         Assert.Equal(new[] { first, second, first }.Select(a => a.ToString()),
-            new[] { "IMP-1", "IMP-2", "IMP-3" }.Select(id => Lead(id, "userid")));
+            new[] { "IMP-1", "IMP-2", "IMP-3" }.Select(id => Stored(id, "userid")));
         string root = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "start.sh"))) root = Path.GetDirectoryName(root);
         Assert.True(File.Exists(Path.Combine(root, "src/Files/Completdata.xlsx")));
