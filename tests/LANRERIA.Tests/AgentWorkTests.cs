@@ -1,0 +1,147 @@
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace LANRERIA.Tests;
+
+// The agent's work: the bucket (AgentBucket), new leads (Default) and the dialer form (AddNew_Dialer).
+[Collection("site")]
+public class AgentWorkTests(Site site)
+{
+    static string NewMobile() => "9665" + Random.Shared.Next(10000000, 99999999);
+
+    int Lead(int agent, int status, string name, string mobile = null, string country = "Kuwait") =>
+        site.Insert("t_data", "FirstName,Mobile,Country,City,Email,EMSreferencenumber,callstatus,userid,Locked",
+            name, mobile ?? NewMobile(), country, "Kuwait City", "lead@example.com", "EMS-" + Guid.NewGuid(), status, agent, "N");
+
+    string Stored(int srno, string columns) =>
+        Convert.ToString(site.Sql("select " + columns.Replace(",", "||'|'||") + " from t_data where srno = $1", srno));
+
+    Browser Open(int agent, int srno) => new Browser(site).Get("Default.aspx?U=" + agent + "&srno=" + srno);
+
+    // Chooses Chevrolet (its lines come with the postback) and submits with line Tahoe and the given changes.
+    static Browser Submit(Browser b, params (string, string)[] changes) =>
+        b.Post("target:ddlbrands", ("ddlbrands", "1")).Post("btnSubmit", [("ddlLine", "Tahoe"), .. changes]);
+
+    static string[] Options(Browser b, string id) =>
+        Regex.Matches(Regex.Match(b.Html, "<select[^>]*id=\"\\w*_" + id + "\".*?</select>", RegexOptions.Singleline).Value,
+            "<option[^>]*>([^<]*)<").Select(m => m.Groups[1].Value).ToArray();
+
+    // Each grid row of the bucket as "link text count".
+    static string[] BucketRows(Browser b) =>
+        Regex.Matches(b.Html, "<a href=\"([^\"]*)\">([^<]*)</a></td><td>(\\d+)</td>")
+            .Select(m => WebUtility.HtmlDecode(m.Groups[1].Value) + " " + m.Groups[2].Value + " " + m.Groups[3].Value).ToArray();
+
+    [Fact]
+    public void AgentLogsInAndSeesTheirLeadsCountedPerStatusWithLinks()
+    {
+        int agent = site.Agent("aw-bucket");
+        Lead(agent, 5, "A"); Lead(agent, 5, "B"); Lead(agent, 1, "C");
+        Lead(site.Agent("aw-other"), 5, "D");
+        site.Insert("t_followup", "FirstName,callstatus,userid", "E", 28, agent);
+        site.Insert("t_lostleads", "FirstName,callstatus,userid", "F", 49, agent);
+
+        var b = new Browser(site).Login("aw-bucket", "pw");
+        Assert.Equal("/AgentBucket.aspx?U=" + agent, b.Location);
+        Assert.Equal([
+            $"Default.aspx?U={agent}&ad=1 Call Back 1",
+            $"Default.aspx?U={agent}&ad=5 Not Called 2",
+            "FollowUp.aspx?ad=28 Not Called 1",
+            "Lostleads.aspx?ad=49 Not Called 1"], BucketRows(b.Follow()));
+    }
+
+    [Fact]
+    public void BucketWithoutAnAgentGoesToLogin()
+    {
+        Assert.Equal("/login.aspx", new Browser(site).Get("AgentBucket.aspx").Location);
+    }
+
+    [Fact]
+    public void AgentOpensANotCalledLeadAndQualifiesIt()
+    {
+        int agent = site.Agent("aw-qualify");
+        Lead(agent, 5, "Nadia");
+        // ad=5 opens the first not-called lead, whoever it belongs to.
+        var b = new Browser(site).Get("Default.aspx?U=" + agent + "&ad=5");
+        int srno = int.Parse(b.Value("txtsrno"));
+        Assert.Equal(Stored(srno, "FirstName"), b.Value("txtfirstname"));
+        Assert.Equal("Y", Stored(srno, "Locked"));
+
+        b.Post("target:ddlbrands", ("ddlbrands", "1"));
+        Assert.Equal(["SELECT", "Tahoe", "Malibu"], Options(b, "ddlLine"));
+        string showroom = Options(b, "txtShwsercntr")[1], mobile = NewMobile();
+        b.Post("btnSubmit", ("ddlcalstatus", "3"), ("ddlLine", "Malibu"), ("txtfirstname", "Nadia"), ("txtCity", "Salmiya"),
+            ("txtMob", mobile), ("txtEmail", "nadia@example.com"), ("ddlCountry", "Kuwait"), ("txtShwsercntr", showroom),
+            ("rblGoodTime", "Yes"));
+
+        Assert.StartsWith($"/Agentbucket.aspx?U={agent}&cs=5", b.Location);
+        Assert.Equal($"3|Nadia|Chevrolet|Malibu|{showroom}|Salmiya|{mobile}|nadia@example.com|Kuwait|Yes|YES|N",
+            Stored(srno, "callstatus,FirstName,Brand,Line,Shrm_SvCtr,City,Mobile,Email,Country,isgoodtimetotalk,isQualified,Locked"));
+        Assert.Equal(1L, site.Sql("select count(*) from t_audit where srno = $1 and callstatus = 3 and userid = $2", srno, agent));
+        Assert.Contains("gvPrequalify", b.Follow().Html);
+
+        var again = Open(agent, srno);
+        Assert.Matches("<td>Qualified - Showroom Visit</td>.*<td>aw-qualify Agent</td>", again.Html);
+    }
+
+    [Theory]
+    [InlineData("", "1", "Please select the proper country. ")]
+    [InlineData("Oman", "5", "Please change the callstatus from Not Called")]
+    public void SubmitIsRefused(string country, string status, string message)
+    {
+        int agent = site.Agent("aw-refused");
+        int srno = Lead(agent, 5, "Omar", country: country);
+        var b = Open(agent, srno).Post("btnSubmit", ("ddlcalstatus", status));
+        Assert.Equal(message, b.Text("lblError"));
+        Assert.Equal("5", Stored(srno, "callstatus"));
+    }
+
+    [Fact]
+    public void NotQualifiedNeedsAReasonAndTheLeadGoesToLostLeads()
+    {
+        int agent = site.Agent("aw-notqualified");
+        int srno = Lead(agent, 5, "Sami");
+        var b = Submit(Open(agent, srno), ("ddlcalstatus", "13"));
+        Assert.Contains("alert('Please select non qualified reason')", b.Html);
+        Assert.Equal("5", Stored(srno, "callstatus"));
+
+        // The reason sits on the second tab.
+        b.Post("target:Menu1", ("__EVENTARGUMENT", "1")).Post("btnSubmit", ("ddlNonQualified", "Budget"));
+        Assert.Equal("13|Budget|NO", Stored(srno, "callstatus,nonQualifiedReason,isQualified"));
+        Assert.Equal("49|" + agent + "|Sami", site.Sql("select callstatus||'|'||userid||'|'||FirstName from t_lostleads " +
+            "where EMSreferencenumber = (select EMSreferencenumber from t_data where srno = $1)", srno));
+    }
+
+    [Fact]
+    public void TestDriveNeedsItsType()
+    {
+        int agent = site.Agent("aw-testdrive");
+        int srno = Lead(agent, 5, "Huda");
+        var b = Submit(Open(agent, srno), ("ddlcalstatus", "22"), ("txtShwsercntr", "Kuwait City Showroom"));
+        Assert.Contains("alert('Please select the Test drive type.')", b.Html);
+        Assert.Equal("5", Stored(srno, "callstatus"));
+
+        b.Post("btnSubmit", ("ddltestdrivetype", "Home Test Drive"));
+        Assert.NotNull(b.Location);
+        Assert.Equal("22|Home Test Drive|YES", Stored(srno, "callstatus,testdrivetype,isQualified"));
+    }
+
+    [Fact]
+    public void DialerOpensTheNewestLeadWithTheSameLast10DigitsAndStoresTheSubmit()
+    {
+        int agent = site.Agent("aw-dialer");
+        string mobile = NewMobile();
+        int older = Lead(agent, 5, "Older", mobile);
+        int srno = Lead(agent, 5, "Newer", mobile);
+        var b = new Browser(site).Get("AddNew_Dialer.aspx?userLogin=aw-dialer-ngucc&ANI=00" + mobile);
+        Assert.Equal(srno.ToString(), b.Value("txtsrno"));
+        Assert.Equal("Newer", b.Value("txtfirstname"));
+        Assert.Equal("N|Y", Stored(older, "Locked") + "|" + Stored(srno, "Locked"));
+
+        b.Post("btnSubmit", ("ddlcalstatus", "1"), ("ddlbrands", "GMC"), ("ddlLine", "Yukon"),
+            ("txtClbDate", "12/14/2030"), ("txtClbTime", "10:00"));
+        Assert.Equal("SUBMITTED!!! ", b.Text("lblError"));
+        Assert.Equal("1|GMC|Yukon|12/14/2030|10:00||N", Stored(srno, "callstatus,Brand,Line,callbackdate,callbacktime,testdrivetype,Locked"));
+        Assert.Equal(1L, site.Sql("select count(*) from t_audit where srno = $1 and callstatus = 1 and userid = $2", srno, agent));
+    }
+}
