@@ -39,7 +39,7 @@
         <h3>Qualified leads by call status</h3>
         <table class="dash" id="GetQualifiedReason"><tr><th>Call status</th><th>Leads</th></tr></table>
         <h3>Leads by campaign source</h3>
-        <table class="dash" id="GetleadbyCampaign"><tr><th>Campaign source</th><th>Qualified</th><th>Leads</th></tr></table>
+        <table class="dash" id="GetleadbyCampaign"><tr><th>Campaign source</th><th>Qualified / others</th><th>Leads</th></tr></table>
     </form>
     <script>
         // Each web method answers "A/B/C" strings; per method: [field that may itself hold a "/", field drawn as a bar].
