@@ -60,8 +60,9 @@ public class AgentWorkTests(Site site)
     public void AgentOpensANotCalledLeadAndQualifiesIt()
     {
         int agent = site.Agent("aw-qualify");
-        Lead(agent, 5, "Nadia");
-        // ad=5 opens the first not-called lead, whoever it belongs to.
+        int own = Lead(agent, 5, "Nadia");
+        // ad=5 opens the first not-called lead, whoever it belongs to: other tests' leads are moved out of the way.
+        site.Sql("update t_data set callstatus = 1 where callstatus = 5 and srno <> $1", own);
         var b = new Browser(site).Get("Default.aspx?U=" + agent + "&ad=5");
         int srno = int.Parse(b.Value("txtsrno"));
         Assert.Equal(Stored(srno, "FirstName"), b.Value("txtfirstname"));
