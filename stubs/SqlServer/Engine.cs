@@ -91,7 +91,7 @@ sealed class Engine
         o.Done(inProc ? Tds.DONEINPROC : Tds.DONE, (ushort)(cur != 0 && !s.NoCount ? Tds.COUNT : 0), cur, Math.Max(count, 0));
     }
 
-    // CREATE PROC[EDURE] name [(] @p type [= default] [OUTPUT], ... [)] AS [BEGIN] body [END]
+    // CREATE PROC[EDURE] name @p type [= default], ... AS [BEGIN] body [END]
     void CreateProc(string text, List<Tok> t)
     {
         t = new List<Tok>(t);
@@ -104,7 +104,6 @@ sealed class Engine
         }
         if (asAt < 0) throw new Exception("CREATE PROCEDURE without AS");
         var decl = t.GetRange(3, asAt - 3);
-        if (decl.Count > 1 && decl[0].Is("(") && decl[^1].Is(")")) decl = decl.GetRange(1, decl.Count - 2);
         var lines = new List<string>(); var piece = new List<Tok>();
         d = 0;
         foreach (var x in decl.Append(new Tok(K.Op, ",")))
@@ -113,7 +112,7 @@ sealed class Engine
             if (d > 0 || !x.Is(",")) { piece.Add(x); continue; }
             if (piece.Count == 0 || piece[0].K != K.Param) throw new Exception("bad parameter list in CREATE PROCEDURE");
             int eq = piece.FindIndex(p => p.Is("="));
-            var def = eq < 0 ? null : piece.Skip(eq + 1).Where(p => !p.W("output") && !p.W("out") && !p.W("readonly")).ToList();
+            var def = eq < 0 ? null : piece.Skip(eq + 1).ToList();
             lines.Add(piece[0].ToString() + (def == null ? "" : "=" + Translator.Translate(def)));
             piece.Clear();
         }
@@ -161,9 +160,7 @@ sealed class Engine
         db.CreateFunction<object, object>("todate", x => Date(x)?.ToString("yyyy-MM-dd"));
         db.CreateFunction<object, object, object>("left", (x, n) => x is null or DBNull ? null : Cut(x, n, true));
         db.CreateFunction<object, object, object>("right", (x, n) => x is null or DBNull ? null : Cut(x, n, false));
-        db.CreateFunction<object, object>("str", x => Str(x, 10, 0));
-        db.CreateFunction<object, object, object>("str", (x, l) => Str(x, l, 0));
-        db.CreateFunction<object, object, object, object>("str", Str);
+        db.CreateFunction<object, object>("str", Str);
     }
 
     static string Text(object x) => Convert.ToString(x, Inv);
@@ -174,13 +171,12 @@ sealed class Engine
         return k >= s.Length ? s : left ? s[..k] : s[^k..];
     }
 
-    // T-SQL STR(x [, length [, decimals]]): rounded, right-aligned, '*'s when too wide
-    static object Str(object x, object len, object dec)
+    // T-SQL STR(x): width 10, rounded to a whole number, right-aligned, '*'s when too wide
+    static object Str(object x)
     {
         if (x is null or DBNull) return null;
-        int l = Convert.ToInt32(len, Inv), d = Math.Clamp(Convert.ToInt32(dec, Inv), 0, 16);
-        string s = Math.Round(Convert.ToDouble(x, Inv), d, MidpointRounding.AwayFromZero).ToString("F" + d, Inv);
-        return s.Length > l ? new string('*', l) : s.PadLeft(l);
+        string s = Math.Round(Convert.ToDouble(x, Inv), MidpointRounding.AwayFromZero).ToString("F0", Inv);
+        return s.Length > 10 ? new string('*', 10) : s.PadLeft(10);
     }
 
     static readonly string[] Formats = {

@@ -194,7 +194,7 @@ sealed class Conn
                 {
                     case 0x12: PreLogin(o); o.Send(s, 4096, false); continue;
                     case 0x10: Login(data, o); break;
-                    case 0x01: Guarded(o, () => Batch(data, o)); break;
+                    case 0x01: Guarded(o, Tds.DONE, () => Batch(data, o)); break;
                     case 0x03: Rpc(data, o); break;
                     case 0x06: o.Done(Tds.DONE, Tds.ATTN, 0, 0); break;
                     default: o.Error($"unsupported TDS message type {type}"); o.Done(Tds.DONE, Tds.ERROR, 0, 0); break;
@@ -251,14 +251,15 @@ sealed class Conn
         o.Done(Tds.DONE, 0, 0, 0);
     }
 
-    void Guarded(Tds o, Action a)
+    // runs one request on the database; an error goes to the client as an ERROR token and a DONE of the given kind
+    void Guarded(Tds o, byte done, Action a)
     {
         try { lock (engine.Gate) a(); }
         catch (Exception e)
         {
             Console.Error.WriteLine("sql error: " + e.Message);
             o.Error(e.Message);
-            o.Done(Tds.DONE, Tds.ERROR, 0, 0);
+            o.Done(done, Tds.ERROR, 0, 0);
         }
     }
 
@@ -299,111 +300,45 @@ sealed class Conn
                 if (p < d.Length) p++;
             }
             catch (Exception e) { o.Error("cannot read the RPC request: " + e.Message); o.Done(Tds.DONEPROC, Tds.ERROR, 0, 0); return; }
-            try
+            Guarded(o, Tds.DONEPROC, () =>
             {
-                lock (engine.Gate)
-                {
-                    if (name.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
-                        engine.RunBatch((string)prm[0].Item2, Dict(prm.Skip(2)), session, o, true);
-                    else engine.RunProc(name, Dict(prm), session, o);
-                }
+                if (name.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
+                    engine.RunBatch((string)prm[0].Item2, Dict(prm.Skip(2)), session, o, true);
+                else engine.RunProc(name, Dict(prm), session, o);
                 o.B(0x79); o.I32(0);   // RETURNSTATUS
                 o.Done(Tds.DONEPROC, 0, 0, 0);
-            }
-            catch (Exception e)
-            {
-                Console.Error.WriteLine("sql error: " + e.Message);
-                o.Error(e.Message);
-                o.Done(Tds.DONEPROC, Tds.ERROR, 0, 0);
-            }
+            });
         }
     }
 }
 
-// RPC parameter values (TYPE_INFO + value) as SQLite values: long, double, string, byte[] or null.
-// Dates and times become 'yyyy-MM-dd HH:mm:ss' text.
+// RPC parameter values (TYPE_INFO + value) as SQLite values. The pages send NVARCHAR (incl. NULL
+// and nvarchar(max)) and INTN; other types are refused.
 static class Params
 {
-    const string Fmt = "yyyy-MM-dd HH:mm:ss";
-
     public static object Read(byte[] d, ref int p)
     {
         byte t = d[p++];
-        int len;
-        switch (t)
+        if (t == 0x26)   // INTN
         {
-            case 0x30: case 0x32: len = 1; break;                 // TINYINT, BIT
-            case 0x34: len = 2; break;                            // SMALLINT
-            case 0x38: case 0x3A: case 0x3B: case 0x7A: len = 4; break;   // INT, SMALLDATETIME, REAL, SMALLMONEY
-            case 0x7F: case 0x3D: case 0x3E: case 0x3C: len = 8; break;   // BIGINT, DATETIME, FLOAT, MONEY
-            case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: case 0x24:   // INTN BITN FLTN MONEYN DATETIMN GUID
-                p++; len = d[p++]; break;
-            case 0x6A: case 0x6C:                                 // DECIMALN, NUMERICN
-            {
-                p += 2; int scale = d[p++]; len = d[p++];
-                if (len == 0) return null;
-                var m = new int[3];
-                for (int i = 0; i < Math.Min(12, len - 1); i++) m[i / 4] |= d[p + 1 + i] << (8 * (i % 4));
-                var v = new decimal(m[0], m[1], m[2], d[p] == 0, (byte)scale);
-                p += len;
-                return decimal.Truncate(v) == v && Math.Abs(v) < long.MaxValue ? (long)v : (double)v;
-            }
-            case 0x28: case 0x29: case 0x2A: case 0x2B:           // DATE, TIME, DATETIME2, DATETIMEOFFSET
-            {
-                int scale = t == 0x28 ? 0 : d[p++];
-                len = d[p++];
-                if (len == 0) return null;
-                int tl = t == 0x28 ? 0 : scale <= 2 ? 3 : scale <= 4 ? 4 : 5;
-                long units = 0;
-                for (int i = tl - 1; i >= 0; i--) units = units << 8 | d[p + i];
-                var time = TimeSpan.FromTicks(units * (long)Math.Pow(10, 7 - scale));
-                if (t == 0x29) { p += len; return time.ToString(@"hh\:mm\:ss"); }
-                int days = d[p + tl] | d[p + tl + 1] << 8 | d[p + tl + 2] << 16;
-                var dt = new DateTime(1, 1, 1).AddDays(days) + time;
-                if (t == 0x2B) dt = dt.AddMinutes(BinaryPrimitives.ReadInt16LittleEndian(d.AsSpan(p + tl + 3)));
-                p += len;
-                return t == 0x28 ? dt.ToString("yyyy-MM-dd") : dt.ToString(Fmt);
-            }
-            case 0xE7: case 0xEF: case 0xA7: case 0xAF: case 0xA5: case 0xAD:   // (N)VARCHAR, (N)CHAR, VARBINARY, BINARY
-            {
-                int max = BinaryPrimitives.ReadUInt16LittleEndian(d.AsSpan(p)); p += 2;
-                if (t is not (0xA5 or 0xAD)) p += 5;   // collation
-                byte[] b;
-                if (max == 0xFFFF)
-                {
-                    ulong total = BinaryPrimitives.ReadUInt64LittleEndian(d.AsSpan(p)); p += 8;
-                    if (total == ulong.MaxValue) return null;
-                    var ms = new MemoryStream();
-                    for (int n; (n = BinaryPrimitives.ReadInt32LittleEndian(d.AsSpan(p))) != 0; p += n) { p += 4; ms.Write(d, p, n); }
-                    p += 4;
-                    b = ms.ToArray();
-                }
-                else
-                {
-                    int n = BinaryPrimitives.ReadUInt16LittleEndian(d.AsSpan(p)); p += 2;
-                    if (n == 0xFFFF) return null;
-                    b = d.AsSpan(p, n).ToArray(); p += n;
-                }
-                return t switch { 0xE7 or 0xEF => Encoding.Unicode.GetString(b), 0xA7 or 0xAF => Encoding.Latin1.GetString(b), _ => b };
-            }
-            default: throw new NotSupportedException($"parameter type 0x{t:X2}");
+            p++; int len = d[p++];
+            var s = d.AsSpan(p, len); p += len;
+            return len switch { 0 => null, 1 => (long)s[0], 2 => BinaryPrimitives.ReadInt16LittleEndian(s), 4 => BinaryPrimitives.ReadInt32LittleEndian(s), _ => BinaryPrimitives.ReadInt64LittleEndian(s) };
         }
-        if (len == 0) return null;
-        var s = d.AsSpan(p, len); p += len;
-        switch (t)
+        if (t != 0xE7) throw new NotSupportedException($"parameter type 0x{t:X2}");
+        int max = BinaryPrimitives.ReadUInt16LittleEndian(d.AsSpan(p)); p += 2 + 5;   // max length, collation
+        if (max == 0xFFFF)   // nvarchar(max): PLP chunks
         {
-            case 0x30: case 0x34: case 0x38: case 0x7F: case 0x26:
-                return len switch { 1 => (long)s[0], 2 => BinaryPrimitives.ReadInt16LittleEndian(s), 4 => BinaryPrimitives.ReadInt32LittleEndian(s), _ => BinaryPrimitives.ReadInt64LittleEndian(s) };
-            case 0x32: case 0x68: return s[0] != 0 ? 1L : 0L;
-            case 0x3B: case 0x3E: case 0x6D: return len == 4 ? BinaryPrimitives.ReadSingleLittleEndian(s) : BinaryPrimitives.ReadDoubleLittleEndian(s);
-            case 0x7A: case 0x3C: case 0x6E:
-                return (len == 4 ? BinaryPrimitives.ReadInt32LittleEndian(s) : (long)BinaryPrimitives.ReadInt32LittleEndian(s) << 32 | BinaryPrimitives.ReadUInt32LittleEndian(s[4..])) / 10000.0;
-            case 0x24: return new Guid(s).ToString();
-            default:   // DATETIME / SMALLDATETIME
-                var b = new DateTime(1900, 1, 1);
-                return (len == 4
-                    ? b.AddDays(BinaryPrimitives.ReadUInt16LittleEndian(s)).AddMinutes(BinaryPrimitives.ReadUInt16LittleEndian(s[2..]))
-                    : b.AddDays(BinaryPrimitives.ReadInt32LittleEndian(s)).AddMilliseconds(BinaryPrimitives.ReadUInt32LittleEndian(s[4..]) * 10.0 / 3)).ToString(Fmt);
+            ulong total = BinaryPrimitives.ReadUInt64LittleEndian(d.AsSpan(p)); p += 8;
+            if (total == ulong.MaxValue) return null;
+            var ms = new MemoryStream();
+            for (int n; (n = BinaryPrimitives.ReadInt32LittleEndian(d.AsSpan(p))) != 0; p += n) { p += 4; ms.Write(d, p, n); }
+            p += 4;
+            return Encoding.Unicode.GetString(ms.ToArray());
         }
+        int size = BinaryPrimitives.ReadUInt16LittleEndian(d.AsSpan(p)); p += 2;
+        if (size == 0xFFFF) return null;
+        p += size;
+        return Encoding.Unicode.GetString(d, p - size, size);
     }
 }

@@ -35,7 +35,6 @@ static class Translator
             if (char.IsWhiteSpace(c)) { i++; continue; }
             if (c == '-' && i + 1 < n && s[i + 1] == '-') { while (i < n && s[i] != '\n') i++; continue; }
             if (c == '/' && i + 1 < n && s[i + 1] == '*') { int e = s.IndexOf("*/", i + 2); i = e < 0 ? n : e + 2; continue; }
-            if ((c == 'N' || c == 'n') && i + 1 < n && s[i + 1] == '\'') { i++; c = '\''; }
             if (c == '\'' || c == '[' || c == '"')
             {
                 char close = c == '[' ? ']' : c;
@@ -127,7 +126,7 @@ static class Translator
         }
     }
 
-    static readonly string[] StringFuncs = { "str", "left", "right", "ltrim", "rtrim", "upper", "lower", "substring", "replace" };
+    static readonly string[] StringFuncs = { "str", "left", "right" };
 
     public static string Translate(List<Tok> src)
     {
@@ -203,92 +202,41 @@ static class Translator
         return (-1, false);
     }
 
-    // SELECT [DISTINCT] TOP n ... -> SELECT ... LIMIT n at the end of that select (statement or subquery)
+    // SELECT [DISTINCT] TOP n ... -> SELECT ... LIMIT n at the end of the statement
     static List<Tok> Top(List<Tok> t)
     {
-        var o = new List<Tok>(); var pending = new Dictionary<int, string>(); int depth = 0;
-        for (int i = 0; i < t.Count; i++)
-        {
-            var x = t[i];
-            if (x.W("top") && i > 0 && (t[i - 1].W("select") || t[i - 1].W("distinct") || t[i - 1].W("all")) && i + 1 < t.Count)
-            {
-                if (t[i + 1].Is("(")) { int m = Match(t, i + 1); pending[depth] = Emit(t.GetRange(i + 2, m - i - 2)); i = m; }
-                else pending[depth] = t[++i].ToString();
-                continue;
-            }
-            if (x.Is("(")) depth++;
-            if (x.Is(")"))
-            {
-                if (pending.Remove(depth, out var n)) { o.Add(new Tok(K.Word, "LIMIT")); o.Add(new Tok(K.Raw, n)); }
-                depth--;
-            }
-            o.Add(x);
-        }
-        if (pending.Remove(0, out var n0)) { o.Add(new Tok(K.Word, "LIMIT")); o.Add(new Tok(K.Raw, n0)); }
+        int i = t.FindIndex(x => x.W("top"));
+        if (i < 1 || i + 1 >= t.Count || !(t[i - 1].W("select") || t[i - 1].W("distinct"))) return t;
+        var o = new List<Tok>(t);
+        var n = o[i + 1];
+        o.RemoveRange(i, 2);
+        o.Add(new Tok(K.Word, "LIMIT")); o.Add(new Tok(K.Raw, n.ToString()));
         return o;
     }
 
     static readonly string[] TextTypes = { "char", "varchar", "nchar", "nvarchar", "text", "ntext" };
 
-    // CREATE TABLE: IDENTITY -> INTEGER PRIMARY KEY AUTOINCREMENT, text columns COLLATE NOCASE,
-    // (max) dropped, CLUSTERED dropped.
+    // CREATE TABLE: the IDENTITY column becomes INTEGER PRIMARY KEY AUTOINCREMENT, text columns get COLLATE NOCASE.
     static List<Tok> FixTable(List<Tok> t)
     {
-        int open = t.FindIndex(x => x.Is("("));
-        if (open < 0) return t;
-        int close = Match(t, open);
-        var items = new List<List<Tok>>(); var cur = new List<Tok>();
-        for (int i = open + 1, d = 0; i < close; i++)
+        int open = t.FindIndex(x => x.Is("(")), close = Match(t, open);
+        var o = t.GetRange(0, open + 1); var cur = new List<Tok>();
+        for (int i = open + 1, d = 0; i <= close; i++)
         {
             if (t[i].Is("(")) d++; else if (t[i].Is(")")) d--;
-            if (d == 0 && t[i].Is(",")) { items.Add(cur); cur = new List<Tok>(); } else cur.Add(t[i]);
+            if (d > 0 || (d == 0 && !t[i].Is(","))) { cur.Add(t[i]); continue; }
+            o.AddRange(Column(cur)); o.Add(t[i]); cur = new List<Tok>();
         }
-        items.Add(cur);
-        string ident = null;
-        foreach (var it in items) if (it.Count > 1 && it.Any(x => x.W("identity"))) ident = it[0].T;
-        var o = t.GetRange(0, open + 1);
-        bool first = true;
-        foreach (var raw in items)
-        {
-            var it = raw.Where(x => !x.W("clustered") && !x.W("nonclustered")).ToList();
-            if (it.Count == 0) continue;
-            if (it[0].W("constraint") || it[0].W("primary") || it[0].W("unique") || it[0].W("foreign") || it[0].W("check"))
-            {
-                int pk = it.FindIndex(x => x.W("primary")), po = pk < 0 ? -1 : it.FindIndex(pk, x => x.Is("("));
-                if (po >= 0 && ident != null)
-                {
-                    var cols = it.GetRange(po + 1, Match(it, po) - po - 1).Where(x => x.Name && !x.W("asc") && !x.W("desc")).ToList();
-                    if (cols.Count == 1 && cols[0].T.Equals(ident, StringComparison.OrdinalIgnoreCase)) continue; // already the rowid key
-                }
-            }
-            else if (it.Count > 1)
-            {
-                int te = 2;
-                if (it.Count > 2 && it[2].Is("(")) te = Match(it, 2) + 1;
-                int id = it.FindIndex(x => x.W("identity"));
-                if (id >= 0)
-                {
-                    int idEnd = id + 1 < it.Count && it[id + 1].Is("(") ? Match(it, id + 1) : id;
-                    it.RemoveRange(id, idEnd - id + 1);
-                    int pk = it.FindIndex(x => x.W("primary"));
-                    if (pk >= 0 && pk + 1 < it.Count && it[pk + 1].W("key")) it.RemoveRange(pk, 2);
-                    it.RemoveRange(1, te - 1);
-                    it.Insert(1, new Tok(K.Raw, "INTEGER PRIMARY KEY AUTOINCREMENT"));
-                }
-                else if (TextTypes.Any(x => it[1].Name && it[1].T.Equals(x, StringComparison.OrdinalIgnoreCase)))
-                {
-                    if (te == 5 && it[3].W("max")) { it.RemoveRange(2, 3); te = 2; }
-                    int co = it.FindIndex(x => x.W("collate"));
-                    if (co >= 0 && co + 1 < it.Count) it[co + 1] = new Tok(K.Word, "NOCASE");
-                    else it.Insert(te, new Tok(K.Raw, "COLLATE NOCASE"));
-                }
-                else if (te == 5 && it[3].W("max")) it.RemoveRange(2, 3);
-            }
-            if (!first) o.Add(new Tok(K.Op, ","));
-            o.AddRange(it); first = false;
-        }
-        o.AddRange(t.Skip(close));
+        o.AddRange(t.Skip(close + 1));
         return o;
+    }
+
+    // name type[(n)] [IDENTITY(1,1) PRIMARY KEY] [DEFAULT ...]
+    static List<Tok> Column(List<Tok> it)
+    {
+        if (it.Any(x => x.W("identity"))) return new List<Tok> { it[0], new Tok(K.Raw, "INTEGER PRIMARY KEY AUTOINCREMENT") };
+        if (TextTypes.Any(it[1].W)) it.Insert(it.Count > 2 && it[2].Is("(") ? Match(it, 2) + 1 : 2, new Tok(K.Raw, "COLLATE NOCASE"));
+        return it;
     }
 
     // keeps the source's spacing where tokens were adjacent (so SQLite names columns like "count(*)")
