@@ -23,10 +23,6 @@ public class AgentWorkTests(Site site)
     static Browser Submit(Browser b, params (string, string)[] changes) =>
         b.Post("target:ddlbrands", ("ddlbrands", "1")).Post("btnSubmit", [("ddlLine", "Tahoe"), .. changes]);
 
-    static string[] Options(Browser b, string id) =>
-        Regex.Matches(Regex.Match(b.Html, "<select[^>]*id=\"\\w*_" + id + "\".*?</select>", RegexOptions.Singleline).Value,
-            "<option[^>]*>([^<]*)<").Select(m => m.Groups[1].Value).ToArray();
-
     // Each grid row of the bucket as "link text count".
     static string[] BucketRows(Browser b) =>
         Regex.Matches(b.Html, "<a href=\"([^\"]*)\">([^<]*)</a></td><td>(\\d+)</td>")
@@ -69,8 +65,8 @@ public class AgentWorkTests(Site site)
         Assert.Equal("Y", Stored(srno, "Locked"));
 
         b.Post("target:ddlbrands", ("ddlbrands", "1"));
-        Assert.Equal(["SELECT", "Tahoe", "Malibu"], Options(b, "ddlLine"));
-        string showroom = Options(b, "txtShwsercntr")[1], mobile = NewMobile();
+        Assert.Equal(["SELECT", "Tahoe", "Malibu"], b.Options("ddlLine").Select(o => o.text));
+        string showroom = b.Options("txtShwsercntr")[1].text, mobile = NewMobile();
         b.Post("btnSubmit", ("ddlcalstatus", "3"), ("ddlLine", "Malibu"), ("txtfirstname", "Nadia"), ("txtCity", "Salmiya"),
             ("txtMob", mobile), ("txtEmail", "nadia@example.com"), ("ddlCountry", "Kuwait"), ("txtShwsercntr", showroom),
             ("rblGoodTime", "Yes"));

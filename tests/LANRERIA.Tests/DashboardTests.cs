@@ -2,7 +2,6 @@ using System.Globalization;
 using System.Net;
 using System.Text;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace LANRERIA.Tests;
@@ -44,16 +43,6 @@ public class DashboardTests
         return rows.Where(r => country != "" || r.Contains("DASHLAND") || r.Contains("CHARTIA")).Order().ToArray();
     }
 
-    /// <summary>The options (value, text) of a drop-down, and the selected one's value.</summary>
-    static (List<(string value, string text)> options, string selected) Options(Browser b, string id)
-    {
-        string list = Regex.Match(b.Html, "<select[^>]*id=\"(?:\\w+_)?" + id + "\"[^>]*>(.*?)</select>", RegexOptions.Singleline).Groups[1].Value;
-        var options = Regex.Matches(list, "<option([^>]*)value=\"([^\"]*)\"[^>]*>([^<]*)<")
-            .Select(m => (value: WebUtility.HtmlDecode(m.Groups[2].Value), text: WebUtility.HtmlDecode(m.Groups[3].Value), m)).ToList();
-        return (options.Select(o => (o.value, o.text)).ToList(),
-            options.FirstOrDefault(o => o.m.Value.Contains("selected")).value);
-    }
-
     static string[] Sorted(params string[] rows) => rows.Order().ToArray();
 
     [Fact]
@@ -85,13 +74,13 @@ public class DashboardTests
     public void DealerFilterWorksWithTheFirstListAndTheOneACountryLoads()
     {
         var page = new Browser(site).Get("DashBoard.aspx");
-        var first = Options(page, "ddlDealer").options;
+        var first = page.Options("ddlDealer");
         Assert.Contains(("DSH-02", "DSH-02"), first);
         Assert.Contains(("CHT-01", "CHT-01"), first);
         Assert.Equal(Sorted("JANUARY/DASHLAND/1", "FEBRUARY/DASHLAND/1"), Call("GetDataReceived", dealer: "DSH-02"));
 
         page.Post("target:ddlCountry", ("ddlCountry", "Dashland"));
-        var (dealers, _) = Options(page, "ddlDealer");
+        var dealers = page.Options("ddlDealer");
         Assert.Equal(new[] { ("", "Dealer"), ("DSH-02", "Dash Cars"), ("DSH-01", "Dash Motors") }, dealers);
         string motors = dealers.Single(d => d.text == "Dash Motors").value;
         Assert.Equal(new[] { "JANUARY/DASHLAND/2" }, Call("GetDataReceived", country: "Dashland", dealer: motors));
@@ -102,17 +91,17 @@ public class DashboardTests
     public void YearListsItsMonths()
     {
         var page = new Browser(site).Get("DashBoard.aspx");
-        var (years, year) = Options(page, "ddlYear");
-        Assert.Equal(Year.ToString(), year);
+        var years = page.Options("ddlYear");
+        Assert.Equal(Year.ToString(), page.Value("ddlYear"));
         Assert.Equal(("2020", "2020"), years[0]);
-        var months = Options(page, "ddlMonth").options;
+        var months = page.Options("ddlMonth");
         Assert.Equal(DateTime.Now.Month + 1, months.Count);
         Assert.Equal(("", "Month"), months[0]);
         Assert.Equal((DateTime.Now.Month.ToString(), CultureInfo.InvariantCulture.DateTimeFormat.GetMonthName(DateTime.Now.Month)), months[^1]);
 
         page.Post("target:ddlYear", ("ddlYear", "2021"));
-        Assert.Equal("2021", Options(page, "ddlYear").selected);
-        months = Options(page, "ddlMonth").options;
+        Assert.Equal("2021", page.Value("ddlYear"));
+        months = page.Options("ddlMonth");
         Assert.Equal(13, months.Count);
         Assert.Equal(("12", "December"), months[^1]);
     }

@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace LANRERIA.Tests;
@@ -15,10 +14,6 @@ public class FollowupLostleadTests(Site site)
         int agent = site.Agent(name);
         return (new Browser(site).Login(name, "pw"), agent);
     }
-
-    static string[] Options(Browser b, string id) =>
-        Regex.Match(b.Html, "<select[^>]*id=\"\\w*" + id + "\"[^>]*>(.*?)</select>", RegexOptions.Singleline).Groups[1].Value
-            .Split("<option").Skip(1).Select(o => Regex.Match(o, "value=\"([^\"]*)\"").Groups[1].Value).ToArray();
 
     object Col(string table, string column, int srno) => site.Sql($"select {column} from {table} where srno = $1", srno);
 
@@ -40,7 +35,7 @@ public class FollowupLostleadTests(Site site)
 
         browser.Post("target:rblfollowupstatus", ("rblfollowupstatus", "Terrible"));
         Assert.Equal(new[] { "", "Salesperson did not call back", "Long waiting time at the showroom", "Price higher than quoted" },
-            Options(browser, "ddlfollowupdecr"));
+            browser.Options("ddlfollowupdecr").Select(o => o.value));
 
         browser.Post("btnSubmit", ("ddlcalstatus", "46"), ("ddlfollowupdecr", "Price higher than quoted"),
             ("rblNameConfirmed", "Yes"), ("txtSummary", "quote was higher"));
@@ -100,7 +95,7 @@ public class FollowupLostleadTests(Site site)
         Assert.Equal("Y", Col("t_lostleads", "Locked", srno));
 
         browser.Post("target:ddlcalstatus", ("ddlcalstatus", "53"));
-        Assert.Equal(new[] { "", "Bought Another Brand", "Price Too High", "Postponed Purchase" }, Options(browser, "ddlSubStatus"));
+        Assert.Equal(new[] { "", "Bought Another Brand", "Price Too High", "Postponed Purchase" }, browser.Options("ddlSubStatus").Select(o => o.value));
 
         browser.Post("btnSubmit", ("ddlSubStatus", "Price Too High"), ("txtcustcomments", "found it cheaper"), ("txtSummary", "not coming back"));
         Assert.StartsWith("/Agentbucket.aspx?U=" + agent, browser.Location);

@@ -152,7 +152,12 @@ public class Browser
     public string Text(string id) =>
         WebUtility.HtmlDecode(Regex.Match(Html, "id=\"(?:\\w+_)?" + id + "\"[^>]*>([^<]*)<").Groups[1].Value);
 
-    /// <summary>The value of the input with the given ID.</summary>
+    /// <summary>The options (value, text) of the drop-down with the given ID.</summary>
+    public List<(string value, string text)> Options(string id) =>
+        Regex.Matches(Regex.Match(Html, "<select[^>]*id=\"(?:\\w+_)?" + id + "\"[^>]*>(.*?)</select>", RegexOptions.Singleline).Groups[1].Value,
+            "<option[^>]*>([^<]*)<").Select(m => (Attr(m.Value, "value"), WebUtility.HtmlDecode(m.Groups[1].Value))).ToList();
+
+    /// <summary>The value of the input (or the selected option) with the given ID.</summary>
     public string Value(string id) => Fields().GetValueOrDefault(Name(id));
 
     public Browser Login(string user, string password) =>
