@@ -278,6 +278,7 @@ namespace LANRERIA
                     {
                         lblError.Text = "Please change the callstatus";
                         ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please change the callstatus');", true);
+                        return;
                     }
                     else
                     {

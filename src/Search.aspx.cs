@@ -23,7 +23,7 @@ namespace LANRERIA
         {
             // A search term passed in the query string only pre-fills the box. No search runs
             // until btnSearch is clicked.
-            if (Request.QueryString["search"] != null && !string.IsNullOrEmpty(Request.QueryString["search"]))
+            if (!IsPostBack && Request.QueryString["search"] != null && !string.IsNullOrEmpty(Request.QueryString["search"]))
             {
                 txtSearch.Text = Request.QueryString["search"].ToString();
             }

@@ -20,7 +20,8 @@ namespace LANRERIA
 
         protected void Button1_Click(object sender, EventArgs e)
         {
-            // This only navigates to the login page; nothing here clears session state.
+            // Ends the session, so the pages ask for a login again, and goes to the login page.
+            Session.Abandon();
             this.Response.Redirect("login.aspx");
         }
     }

@@ -163,6 +163,7 @@ namespace LANRERIA
                     {
                         lblError.Text = "Please change the callstatus";
                         ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please change the callstatus');", true);
+                        return;
                     }
 
                     using (SqlConnection conn = new SqlConnection(constring))

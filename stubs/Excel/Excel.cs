@@ -1,7 +1,8 @@
 // Stand-in for Excel itself (COM automation through Microsoft.Office.Interop.Excel), which does
-// not exist off Windows: only the members Import.aspx.cs calls. The work on the .xlsx file is
-// handed to ClosedXML.
-using ClosedXML.Excel;
+// not exist off Windows: only the members Import.aspx.cs calls. The work on the .xls or .xlsx
+// file is handed to NPOI.
+using System.IO;
+using NPOI.SS.UserModel;
 
 namespace Microsoft.Office.Interop.Excel
 {
@@ -41,40 +42,44 @@ namespace Microsoft.Office.Interop.Excel
     {
         public Workbook Open(string Filename)
         {
-            return new Workbook(new XLWorkbook(Filename));
+            return new Workbook(Filename);
         }
     }
 
     public class Workbook
     {
-        private readonly XLWorkbook book;
+        private readonly string fileName;
+        private readonly IWorkbook book;
 
-        internal Workbook(XLWorkbook book)
+        internal Workbook(string fileName)
         {
-            this.book = book;
+            this.fileName = fileName;
+            using (FileStream stream = File.OpenRead(fileName))
+                book = WorkbookFactory.Create(stream);
         }
 
         public object ActiveSheet
         {
-            get { return new Worksheet(book.Worksheet(1)); }
+            get { return new Worksheet(book.GetSheetAt(book.ActiveSheetIndex)); }
         }
 
         public void Save()
         {
-            book.Save();
+            using (FileStream stream = File.Create(fileName))
+                book.Write(stream);
         }
 
         public void Close(object SaveChanges)
         {
-            book.Dispose();
+            book.Close();
         }
     }
 
     public class Worksheet
     {
-        private readonly IXLWorksheet sheet;
+        private readonly ISheet sheet;
 
-        internal Worksheet(IXLWorksheet sheet)
+        internal Worksheet(ISheet sheet)
         {
             this.sheet = sheet;
         }
@@ -87,31 +92,39 @@ namespace Microsoft.Office.Interop.Excel
 
     public class Rows
     {
-        private readonly IXLWorksheet sheet;
+        private readonly ISheet sheet;
 
-        internal Rows(IXLWorksheet sheet)
+        internal Rows(ISheet sheet)
         {
             this.sheet = sheet;
         }
 
+        // Excel counts rows from 1, NPOI from 0.
         public object this[int RowIndex]
         {
-            get { return new Range(sheet.Row(RowIndex)); }
+            get { return new Range(sheet, RowIndex - 1); }
         }
     }
 
     public class Range
     {
-        private readonly IXLRow row;
+        private readonly ISheet sheet;
+        private readonly int rowIndex;
 
-        internal Range(IXLRow row)
+        internal Range(ISheet sheet, int rowIndex)
         {
-            this.row = row;
+            this.sheet = sheet;
+            this.rowIndex = rowIndex;
         }
 
+        // Removes the row and moves the rows below it up by one.
         public object Delete(XlDeleteShiftDirection Shift)
         {
-            row.Delete();
+            IRow row = sheet.GetRow(rowIndex);
+            if (row != null)
+                sheet.RemoveRow(row);
+            if (rowIndex < sheet.LastRowNum)
+                sheet.ShiftRows(rowIndex + 1, sheet.LastRowNum, -1);
             return true;
         }
     }

@@ -1,9 +1,9 @@
 // Stand-in for the ACE OLE DB provider reading Excel workbooks, which does not exist off Windows
 // (and Mono's System.Data.OleDb throws NotImplementedException). Compiled into the web project in
-// the same namespace, so Import.aspx.cs uses it unchanged. Reads .xlsx files through ClosedXML:
-// first row = column names (HDR=Yes), every cell as text (IMEX=1).
+// the same namespace, so Import.aspx.cs uses it unchanged. Reads .xls and .xlsx files through
+// NPOI: first row = column names (HDR=Yes), every cell as text (IMEX=1).
 using System.Data.Common;
-using ClosedXML.Excel;
+using NPOI.SS.UserModel;
 
 namespace System.Data.OleDb
 {
@@ -37,15 +37,19 @@ namespace System.Data.OleDb
         {
         }
 
+        internal IWorkbook OpenWorkbook()
+        {
+            using (IO.FileStream stream = IO.File.OpenRead(DataSource))
+                return WorkbookFactory.Create(stream);
+        }
+
         public DataTable GetOleDbSchemaTable(Guid schema, object[] restrictions)
         {
             DataTable tables = new DataTable();
             tables.Columns.Add("TABLE_NAME");
-            using (XLWorkbook book = new XLWorkbook(DataSource))
-            {
-                foreach (IXLWorksheet sheet in book.Worksheets)
-                    tables.Rows.Add(sheet.Name + "$");
-            }
+            IWorkbook book = OpenWorkbook();
+            for (int i = 0; i < book.NumberOfSheets; i++)
+                tables.Rows.Add(book.GetSheetName(i) + "$");
             return tables;
         }
     }
@@ -65,32 +69,41 @@ namespace System.Data.OleDb
         {
             int start = selectCommandText.IndexOf('[') + 1;
             string sheetName = selectCommandText.Substring(start, selectCommandText.IndexOf(']', start) - start).TrimEnd('$');
-            using (XLWorkbook book = new XLWorkbook(connection.DataSource))
+            ISheet sheet = connection.OpenWorkbook().GetSheet(sheetName);
+            // The used range: rows and columns that hold cells.
+            int firstRow = -1, lastRow = -1, firstColumn = int.MaxValue, lastColumn = -1;
+            foreach (IRow cells in sheet)
             {
-                IXLWorksheet sheet = book.Worksheet(sheetName);
-                IXLRange used = sheet.RangeUsed();
-                if (used == null)
-                    return 0;
-                int firstColumn = used.FirstColumn().ColumnNumber(), lastColumn = used.LastColumn().ColumnNumber();
-                int firstRow = used.FirstRow().RowNumber(), lastRow = used.LastRow().RowNumber();
-                for (int c = firstColumn; c <= lastColumn; c++)
-                {
-                    string name = sheet.Cell(firstRow, c).GetFormattedString().Trim();
-                    dataTable.Columns.Add(name == "" || dataTable.Columns.Contains(name) ? "F" + (c - firstColumn + 1) : name);
-                }
-                for (int r = firstRow + 1; r <= lastRow; r++)
-                {
-                    DataRow row = dataTable.NewRow();
-                    for (int c = firstColumn; c <= lastColumn; c++)
-                    {
-                        IXLCell cell = sheet.Cell(r, c);
-                        if (!cell.IsEmpty())
-                            row[c - firstColumn] = cell.DataType == XLDataType.DateTime ? cell.GetDateTime().ToString() : cell.GetFormattedString();
-                    }
-                    dataTable.Rows.Add(row);
-                }
-                return lastRow - firstRow;
+                if (cells.FirstCellNum < 0)
+                    continue;
+                if (firstRow < 0)
+                    firstRow = cells.RowNum;
+                lastRow = cells.RowNum;
+                firstColumn = Math.Min(firstColumn, cells.FirstCellNum);
+                lastColumn = Math.Max(lastColumn, cells.LastCellNum - 1);
             }
+            if (lastColumn < 0)
+                return 0;
+            DataFormatter formatter = new DataFormatter();
+            IRow header = sheet.GetRow(firstRow);
+            for (int c = firstColumn; c <= lastColumn; c++)
+            {
+                string name = formatter.FormatCellValue(header.GetCell(c)).Trim();
+                dataTable.Columns.Add(name == "" || dataTable.Columns.Contains(name) ? "F" + (c - firstColumn + 1) : name);
+            }
+            for (int r = firstRow + 1; r <= lastRow; r++)
+            {
+                DataRow row = dataTable.NewRow();
+                IRow cells = sheet.GetRow(r);
+                for (int c = firstColumn; cells != null && c <= lastColumn; c++)
+                {
+                    ICell cell = cells.GetCell(c);
+                    if (cell != null && cell.CellType != CellType.Blank)
+                        row[c - firstColumn] = cell.CellType == CellType.Numeric && DateUtil.IsCellDateFormatted(cell) ? cell.DateCellValue.ToString() : formatter.FormatCellValue(cell);
+                }
+                dataTable.Rows.Add(row);
+            }
+            return lastRow - firstRow;
         }
     }
 }

@@ -1,6 +1,9 @@
 using System.Net;
 using System.Text.RegularExpressions;
 using ClosedXML.Excel;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
 using Xunit;
 
 namespace LANRERIA.Tests;
@@ -100,20 +103,21 @@ public class AdminTests(Site site)
         [id, country, mobile, "Test Drive", name, "Imported", "Dealer X", "Showroom X", "Town", name + "@mail.test", "DX1",
          "Chevrolet", "Tahoe", created.ToString("MM/dd/yyyy"), "English", "Web", "Google", "Spring", "cpc"];
 
-    /// <summary>An .xlsx with report lines on top, the header, the rows and three footer lines.</summary>
-    static byte[] Workbook(int reportLines, params string[][] rows)
+    /// <summary>An .xlsx (or .xls) with report lines on top, the header, the rows and three footer lines.</summary>
+    static byte[] Workbook(int reportLines, params string[][] rows) => Workbook(new XSSFWorkbook(), reportLines, rows);
+
+    static byte[] Workbook(IWorkbook book, int reportLines, params string[][] rows)
     {
-        using var book = new XLWorkbook();
-        var sheet = book.AddWorksheet("Sheet1");
-        int r = 1;
-        for (; r <= reportLines; r++) sheet.Cell(r, 1).Value = "Report line " + r;
+        var sheet = book.CreateSheet("Sheet1");
+        int r = 0;
+        for (; r < reportLines; r++) sheet.CreateRow(r).CreateCell(0).SetCellValue("Report line " + (r + 1));
         foreach (var cells in rows.Prepend(Header).Append(["Total"]).Append(["Exported by the CRM"]).Append(["End of report"]))
         {
-            for (int c = 0; c < cells.Length; c++) sheet.Cell(r, c + 1).Value = cells[c];
-            r++;
+            var row = sheet.CreateRow(r++);
+            for (int c = 0; c < cells.Length; c++) row.CreateCell(c).SetCellValue(cells[c]);
         }
         using var stream = new MemoryStream();
-        book.SaveAs(stream);
+        book.Write(stream);
         return stream.ToArray();
     }
 
@@ -158,6 +162,18 @@ public class AdminTests(Site site)
     }
 
     [Fact]
+    public void ImportReadsXlsFilesToo()
+    {
+        site.Sql("update t_user set toassign='Y' where srno=$1", site.Agent("importXls"));
+        var file = Workbook(new HSSFWorkbook(), 28, Row("XLS-1", "Kuwait", "+965 5511-2233", "Xls1", new DateTime(2026, 2, 1)));
+
+        var b = Upload(new Browser(site).Get("Import.aspx"), "btnUpload", "FileUploadControl", "Complete_old.xls", file);
+
+        Assert.Equal(" - 1 rows uploaded. 0 duplicates in the file. Total data is 1", b.Text("lblError"));
+        Assert.Equal("0096555112233|Xls1", site.Sql("select Mobile||'|'||FirstName from t_data where EMSreferencenumber='XLS-1'"));
+    }
+
+    [Fact]
     public void FollowupImportTakesOnlyLeadsOlderThanSevenDays()
     {
         int agent = site.Agent("flwupAgent");
@@ -194,7 +210,10 @@ public class AdminTests(Site site)
     {
         int lead = Lead("t_data", "Zebulon"), followup = Lead("t_followup", "Zebulon"), lost = Lead("t_lostleads", "Zebulon");
         Lead("t_data", "zebulon");
-        var b = new Browser(site).Get("Search.aspx").Post("btnSearch", ("txtSearch", "Zebulon"));
+        // A name in the address only pre-fills the box: the typed one is searched.
+        var b = new Browser(site).Get("Search.aspx?search=Karim");
+        Assert.Equal("Karim", b.Value("txtSearch"));
+        b.Post("btnSearch", ("txtSearch", "Zebulon"));
 
         var rows = Grid(b, "GVLISTTOCALL");
         Assert.Equal(new[] { lead.ToString(), "L-Zebulon", "Zebulon", "Test", "0099" }, rows.Single().Take(5));

@@ -82,15 +82,17 @@ public class AgentWorkTests(Site site)
     }
 
     [Theory]
-    [InlineData("", "1", "Please select the proper country. ")]
-    [InlineData("Oman", "5", "Please change the callstatus from Not Called")]
-    public void SubmitIsRefused(string country, string status, string message)
+    [InlineData("", 5, "1", "Please select the proper country. ")]
+    [InlineData("Oman", 5, "5", "Please change the callstatus from Not Called")]
+    [InlineData("Oman", 1, "1", "Please change the callstatus")]
+    public void SubmitIsRefused(string country, int leadStatus, string status, string message)
     {
         int agent = site.Agent("aw-refused");
-        int srno = Lead(agent, 5, "Omar", country: country);
+        int srno = Lead(agent, leadStatus, "Omar", country: country);
         var b = Open(agent, srno).Post("btnSubmit", ("ddlcalstatus", status));
         Assert.Equal(message, b.Text("lblError"));
-        Assert.Equal("5", Stored(srno, "callstatus"));
+        Assert.Equal(leadStatus.ToString(), Stored(srno, "callstatus"));
+        Assert.Equal(0L, site.Sql("select count(*) from t_audit where srno = $1", srno));
     }
 
     [Fact]

@@ -119,6 +119,23 @@ public class FollowupLostleadTests(Site site)
         Assert.Equal(49L, Col("t_lostleads", "callstatus", srno));
     }
 
+    [Theory]
+    [InlineData("Lostleads.aspx?srno={0}")]
+    [InlineData("lostleads_dialer.aspx?userLogin={1}&ANI=961{2}")]
+    public void UnchangedCallStatusIsRefused(string page)
+    {
+        var (browser, agent) = LoggedInAgent();
+        string number = new Random().Next(10000000, 99999999).ToString();
+        int srno = site.Insert("t_lostleads", Cols + ",substatus", "Rami", "Khoury", "00961" + number, "Lebanon", "LU-" + agent, "GMC", "Yukon", 53, agent, "Price Too High");
+        browser.Get(string.Format(page, srno, site.Sql("select NGUCC from t_user where srno = $1", agent), number));
+        Assert.Equal(srno.ToString(), browser.Value("txtsrno"));
+
+        browser.Post("btnSubmit", ("ddlcalstatus", "53"));
+        Assert.Equal("Please change the callstatus", browser.Text("lblError").Trim());
+        Assert.Equal("Price Too High", Col("t_lostleads", "substatus", srno));
+        Assert.Equal(0L, site.Sql("select count(*) from t_audit_lostlead where srno = $1", srno));
+    }
+
     [Fact]
     public void DialerOpensTheNewestLostLeadByTheLastTenDigits()
     {

@@ -21,10 +21,12 @@ public class LoginTests(Site site)
     }
 
     [Fact]
-    public void LogoutFromTheMasterPageLandsOnLogin()
+    public void LogoutEndsTheSessionAndLandsOnLogin()
     {
-        var browser = new Browser(site).Get("FollowupDash.aspx").Post("target:btnLogout");
+        site.Agent("logout1");
+        var browser = new Browser(site).Login("logout1", "pw").Get("FollowupDash.aspx").Post("target:btnLogout");
         Assert.Equal("/login.aspx", browser.Location);
         Assert.Contains("txtusrName", browser.Follow().Html);
+        Assert.Equal("/login.aspx", browser.Get("AgentBucket.aspx").Location);
     }
 }
