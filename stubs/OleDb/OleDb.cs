@@ -15,6 +15,7 @@ namespace System.Data.OleDb
     public class OleDbConnection : IDisposable
     {
         internal string DataSource;
+        internal IWorkbook Workbook;
 
         public OleDbConnection(string connectionString)
         {
@@ -27,6 +28,8 @@ namespace System.Data.OleDb
         {
             if (!IO.File.Exists(DataSource))
                 throw new IO.FileNotFoundException("Could not find file '" + DataSource + "'.");
+            using (IO.FileStream stream = IO.File.OpenRead(DataSource))
+                Workbook = WorkbookFactory.Create(stream);
         }
 
         public void Close()
@@ -37,19 +40,12 @@ namespace System.Data.OleDb
         {
         }
 
-        internal IWorkbook OpenWorkbook()
-        {
-            using (IO.FileStream stream = IO.File.OpenRead(DataSource))
-                return WorkbookFactory.Create(stream);
-        }
-
         public DataTable GetOleDbSchemaTable(Guid schema, object[] restrictions)
         {
             DataTable tables = new DataTable();
             tables.Columns.Add("TABLE_NAME");
-            IWorkbook book = OpenWorkbook();
-            for (int i = 0; i < book.NumberOfSheets; i++)
-                tables.Rows.Add(book.GetSheetName(i) + "$");
+            for (int i = 0; i < Workbook.NumberOfSheets; i++)
+                tables.Rows.Add(Workbook.GetSheetName(i) + "$");
             return tables;
         }
     }
@@ -69,7 +65,7 @@ namespace System.Data.OleDb
         {
             int start = selectCommandText.IndexOf('[') + 1;
             string sheetName = selectCommandText.Substring(start, selectCommandText.IndexOf(']', start) - start).TrimEnd('$');
-            ISheet sheet = connection.OpenWorkbook().GetSheet(sheetName);
+            ISheet sheet = connection.Workbook.GetSheet(sheetName);
             // The used range: rows and columns that hold cells.
             int firstRow = -1, lastRow = -1, firstColumn = int.MaxValue, lastColumn = -1;
             foreach (IRow cells in sheet)
