@@ -52,6 +52,11 @@ namespace LANRERIA
                 ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Error! Please use external CRM link and serach with mobile number.');", true);
 
             }
+            // The dialer's login must be the logged-in agent's own.
+            if (Session["UserID"] == null || userid != Session["UserID"].ToString())
+            {
+                Response.Redirect("login.aspx");
+            }
             if (Request.QueryString["ANI"] != null)
             {
                 mob = Request.QueryString["ANI"].ToString();
@@ -60,7 +65,7 @@ namespace LANRERIA
             {
 
                 ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Error! Please use external CRM link and serach with mobile number.');", true);
-
+                return;
             }
 
             if (!IsPostBack)
@@ -230,7 +235,10 @@ namespace LANRERIA
                             }
                             txtDealer.Text = dt.Rows[0]["Dealer"].ToString();
                             txtModel.Text = dt.Rows[0]["Model"].ToString();
-                            txtShwsercntr.SelectedValue = dt.Rows[0]["Shrm_SvCtr"].ToString();
+                            if (txtShwsercntr.Items.FindByValue(dt.Rows[0]["Shrm_SvCtr"].ToString()) != null)
+                            {
+                                txtShwsercntr.SelectedValue = dt.Rows[0]["Shrm_SvCtr"].ToString();
+                            }
                             txtEnquiry.Text = dt.Rows[0]["EnquiryDate"].ToString();
                             txtCampaignSource.Text = dt.Rows[0]["CampaignSource"].ToString();
                             txtcampaignMedium.Text = dt.Rows[0]["CampaignMedium"].ToString();
@@ -299,7 +307,7 @@ namespace LANRERIA
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('" + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
                 lblError.Text = ex.Message;
             }
 
@@ -320,7 +328,7 @@ namespace LANRERIA
                 if (ddlcalstatus.SelectedValue != "5")
 
                 {
-                    string calserieslocked = Session["Callstatus"].ToString();
+                    string calserieslocked = Convert.ToString(Session["Callstatus"]);
                     if (ddlcalstatus.SelectedValue == calserieslocked)
                     {
 
@@ -541,7 +549,7 @@ namespace LANRERIA
             catch (Exception ex)
             {
                 lblError.Text = "NOT SUBMITTED!!! " + ex.Message;
-                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('NOT SUBMITTED!!! " + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('NOT SUBMITTED!!! " + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
         }
         protected void Menu1_MenuItemClick(object sender, MenuEventArgs e)

@@ -13,9 +13,7 @@ namespace LANRERIA
         string userid = "";
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request.QueryString["U"] != null)
-                userid = Request.QueryString["U"].ToString();
-            else if (Session["UserID"] != null)
+            if (Session["UserID"] != null)
                 userid = Session["UserID"].ToString();
             else
                 Response.Redirect("login.aspx");

@@ -17,9 +17,7 @@ namespace LANRERIA
         string userid = "";
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request.QueryString["U"] != null)
-                userid = Request.QueryString["U"].ToString();
-            else if (Session["UserID"] != null)
+            if (Session["UserID"] != null)
                 userid = Session["UserID"].ToString();
             else
                 Response.Redirect("login.aspx");
@@ -95,15 +93,15 @@ namespace LANRERIA
                         {
                             con.Open();
                         }
-                        if (Request.QueryString["srno"] != null || !string.IsNullOrEmpty(Request.QueryString["srno"]))
+                        if (Request.QueryString["srno"] != null && !string.IsNullOrEmpty(Request.QueryString["srno"]))
                         {
-                            sqlQurey = "SELECT top 1 * FROM  t_data where srno=@srno";
+                            sqlQurey = "SELECT top 1 * FROM  t_data where srno=@srno and (userid=@userid or @type='admin')";
                         }
                         else
                         {
                             if (Request.QueryString["ad"] == "5")
                             {
-                                sqlQurey = "SELECT top 1 * FROM  dbo.t_data where  callstatus=@ad";
+                                sqlQurey = "SELECT top 1 * FROM  dbo.t_data where  callstatus=@ad and isnull(Locked,'N') <> 'Y'";
                             }
                             else
                             {
@@ -114,6 +112,7 @@ namespace LANRERIA
                         cmdData.Parameters.AddWithValue("@srno", (object)Request.QueryString["srno"] ?? DBNull.Value);
                         cmdData.Parameters.AddWithValue("@ad", (object)Request.QueryString["ad"] ?? DBNull.Value);
                         cmdData.Parameters.AddWithValue("@userid", (object)userid ?? DBNull.Value);
+                        cmdData.Parameters.AddWithValue("@type", Convert.ToString(Session["type"]));
                         SqlDataAdapter adp = new SqlDataAdapter(cmdData);
                         DataTable dt = new DataTable();
                         adp.Fill(dt);
@@ -169,9 +168,10 @@ namespace LANRERIA
                             {
                                 rbldidregistered.SelectedValue = dt.Rows[0]["confirmbrandfortestdrive"].ToString().Trim();
                             }
-                            if (ddlbrands.Items.FindByValue(dt.Rows[0]["Brand"].ToString().Trim()) != null)
+                            if (ddlbrands.Items.FindByText(dt.Rows[0]["Brand"].ToString().Trim()) != null)
                             {
-                                ddlbrands.SelectedItem.Text = dt.Rows[0]["Brand"].ToString().Trim();
+                                ddlbrands.SelectedValue = ddlbrands.Items.FindByText(dt.Rows[0]["Brand"].ToString().Trim()).Value;
+                                ddlbrands_SelectedIndexChanged(ddlbrands, EventArgs.Empty);
                             }
                             if (ddlLine.Items.FindByValue(dt.Rows[0]["line"].ToString().Trim()) != null)
                             {
@@ -185,7 +185,10 @@ namespace LANRERIA
 
                             txtDealer.Text = dt.Rows[0]["Dealer"].ToString();
                             txtModel.Text = dt.Rows[0]["Model"].ToString();
-                            txtShwsercntr.SelectedValue = dt.Rows[0]["Shrm_SvCtr"].ToString();
+                            if (txtShwsercntr.Items.FindByValue(dt.Rows[0]["Shrm_SvCtr"].ToString()) != null)
+                            {
+                                txtShwsercntr.SelectedValue = dt.Rows[0]["Shrm_SvCtr"].ToString();
+                            }
                             txtEnquiry.Text = dt.Rows[0]["EnquiryDate"].ToString();
                             txtCampaignSource.Text = dt.Rows[0]["CampaignSource"].ToString();
                             txtcampaignMedium.Text = dt.Rows[0]["CampaignMedium"].ToString();
@@ -255,8 +258,8 @@ namespace LANRERIA
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('" + ex.Message + "');", true);
-                lblError.Text = ex.Message;
+                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
+                lblError.Text = HttpUtility.HtmlEncode(ex.Message);
             }
         }
         protected void btnSubmit_Click(object sender, EventArgs e)
@@ -273,7 +276,7 @@ namespace LANRERIA
 
                 if (ddlcalstatus.SelectedValue != "5")
                 {
-                    string callstatus = Session["Callstatus"].ToString();
+                    string callstatus = Convert.ToString(Session["Callstatus"]);
                     if (ddlcalstatus.SelectedValue == callstatus)
                     {
                         lblError.Text = "Please change the callstatus";
@@ -535,7 +538,7 @@ namespace LANRERIA
             catch (Exception ex)
             {
                 lblError.Text = "NOT SUBMITTED!!! " + ex.Message;
-                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('NOT SUBMITTED!!! " + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('NOT SUBMITTED!!! " + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
         }
 

@@ -84,9 +84,9 @@ namespace LANRERIA
                         {
                             myConnection.Open();
                         }
-                        if ((Request.QueryString["srno"] != null) || (!string.IsNullOrEmpty(Request.QueryString["srno"])))
+                        if ((Request.QueryString["srno"] != null) && (!string.IsNullOrEmpty(Request.QueryString["srno"])))
                         {
-                            cmd = @"SELECT top 1 * FROM  t_followup where srno=@srno";
+                            cmd = @"SELECT top 1 * FROM  t_followup where srno=@srno and (userid=@userid or @type='admin')";
                         }
                         else
                         {
@@ -95,6 +95,7 @@ namespace LANRERIA
                         SqlDataAdapter myAdapter = new SqlDataAdapter(cmd, myConnection);
                         myAdapter.SelectCommand.Parameters.AddWithValue("@srno", (object)Request.QueryString["srno"] ?? DBNull.Value);
                         myAdapter.SelectCommand.Parameters.AddWithValue("@userid", userid);
+                        myAdapter.SelectCommand.Parameters.AddWithValue("@type", Convert.ToString(Session["type"]));
                         myAdapter.SelectCommand.Parameters.AddWithValue("@ad", (object)Request.QueryString["ad"] ?? DBNull.Value);
 
                         DataTable dt = new DataTable();
@@ -152,7 +153,10 @@ namespace LANRERIA
                             txtBrand.Text = dt.Rows[0]["Brand"].ToString();
                             txtLine.Text = dt.Rows[0]["Line"].ToString();
                             txtModel.Text = dt.Rows[0]["Model"].ToString();
-                            txtShwsercntr.SelectedValue = dt.Rows[0]["Shrm_SvCtr"].ToString();
+                            if (txtShwsercntr.Items.FindByValue(dt.Rows[0]["Shrm_SvCtr"].ToString()) != null)
+                            {
+                                txtShwsercntr.SelectedValue = dt.Rows[0]["Shrm_SvCtr"].ToString();
+                            }
                             txtlastdate.Text = dt.Rows[0]["lastdatechecked"].ToString();
                             txtClbDate.Text = dt.Rows[0]["callbackdate"].ToString();
                             txtClbTime.Text = dt.Rows[0]["callbacktime"].ToString();
@@ -162,7 +166,7 @@ namespace LANRERIA
                             txtAppointmentdate.Text = dt.Rows[0]["appointmentdate"].ToString();
                             txtAppointmentTime.Text = dt.Rows[0]["appointmenttime"].ToString();
 
-                            string strSQL = "select top 3 a.srno,b.callstatus as callstatus,a.lastdatechecked,a.Description,c.fullname as Agent from t_audit as a INNER JOIN t_callstatus as b on a.callstatus = b.srno INNER JOIN t_user as c on userid = c.srno where a.srno =(select srno from t_data where EMSreferencenumber like '%' + @ref + '%') order by a.lastdatechecked desc";
+                            string strSQL = "select top 3 a.srno,b.callstatus as callstatus,a.lastdatechecked,a.Description,c.fullname as Agent from t_audit as a INNER JOIN t_callstatus as b on a.callstatus = b.srno INNER JOIN t_user as c on userid = c.srno where a.srno in (select srno from t_data where EMSreferencenumber = @ref and EMSreferencenumber <> '') order by a.lastdatechecked desc";
                             SqlDataAdapter da = new SqlDataAdapter(strSQL, myConnection);
                             da.SelectCommand.Parameters.AddWithValue("@ref", dt.Rows[0]["EMSreferencenumber"].ToString());
                             DataSet ds = new DataSet();
@@ -201,7 +205,7 @@ namespace LANRERIA
             catch (Exception ex)
             {
                 ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
-                lblError.Text = ex.Message;
+                lblError.Text = HttpUtility.HtmlEncode(ex.Message);
             }
         }
 
@@ -220,7 +224,7 @@ namespace LANRERIA
                 if (ddlcalstatus.SelectedValue != "28")
                 {
 
-                    string callstatus = Session["Callstatus"].ToString();
+                    string callstatus = Convert.ToString(Session["Callstatus"]);
 
                     if (ddlcalstatus.SelectedValue == callstatus)
                     {

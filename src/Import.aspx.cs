@@ -79,11 +79,14 @@ namespace LANRERIA
 
                                         Microsoft.Office.Interop.Excel.Application objExcel =
                                             new Microsoft.Office.Interop.Excel.Application();
+                                        Microsoft.Office.Interop.Excel.Workbook objWBook = null;
+                                        try
+                                        {
 
                                         objExcel.Visible = false;
 
 
-                                        Microsoft.Office.Interop.Excel.Workbook objWBook = objExcel.Workbooks.Open(fileName);
+                                        objWBook = objExcel.Workbooks.Open(fileName);
 
 
                                         Microsoft.Office.Interop.Excel.Worksheet objSheet = (Microsoft.Office.Interop.Excel.Worksheet)objWBook.ActiveSheet;
@@ -95,8 +98,15 @@ namespace LANRERIA
 
                                         }
                                         objWBook.Save();
-                                        objWBook.Close(false);
-                                        objExcel.Application.Quit();
+                                        }
+                                        finally
+                                        {
+                                            if (objWBook != null)
+                                            {
+                                                objWBook.Close(false);
+                                            }
+                                            objExcel.Application.Quit();
+                                        }
 
                                         /* Set A New Dataset Name for Reports */
 
@@ -132,8 +142,9 @@ namespace LANRERIA
                                                 fileName + "';" +
                                                 "Extended Properties= 'Excel 12.0;HDR=Yes;IMEX=1'";
 
-                                            OleDbConnection Connection =
-                                                new OleDbConnection(ConnectionString);
+                                            using (OleDbConnection Connection =
+                                                new OleDbConnection(ConnectionString))
+                                            {
                                             Connection.Open();
 
 
@@ -150,6 +161,7 @@ namespace LANRERIA
 
                                             Command.Fill(dt_GmsData);
                                             Connection.Close();
+                                            }
 
                                             int i = 0;
                                             /* Loop through each row and save in SQL [t_data] table */
@@ -301,8 +313,8 @@ namespace LANRERIA
                                                         adapter3.Fill(dt1);
                                                         if (dt1.Rows.Count == 0)
                                                         {
-                                                           
-
+                                                            lblError.Text += " -Error on row " + TotalRow + " No agent to assign";
+                                                            success += 1;
                                                         }
                                                         else
                                                         {
@@ -467,10 +479,13 @@ namespace LANRERIA
                                         /* Activate Excel on Server and open file. Select first sheet and delete the header*/
                                         Microsoft.Office.Interop.Excel.Application objExcel =
                                             new Microsoft.Office.Interop.Excel.Application();
+                                        Microsoft.Office.Interop.Excel.Workbook objWBook = null;
+                                        try
+                                        {
 
                                         objExcel.Visible = false;
 
-                                        Microsoft.Office.Interop.Excel.Workbook objWBook = objExcel.Workbooks.Open(fileName);
+                                        objWBook = objExcel.Workbooks.Open(fileName);
 
                                         Microsoft.Office.Interop.Excel.Worksheet objSheet = (Microsoft.Office.Interop.Excel.Worksheet)objWBook.ActiveSheet;
                                        
@@ -483,8 +498,15 @@ namespace LANRERIA
 
                                         }
                                         objWBook.Save();
-                                        objWBook.Close(false);
-                                        objExcel.Application.Quit();
+                                        }
+                                        finally
+                                        {
+                                            if (objWBook != null)
+                                            {
+                                                objWBook.Close(false);
+                                            }
+                                            objExcel.Application.Quit();
+                                        }
 
                                         /* Set A New Dataset Name for Reports */
                                         var dsn = new DataTable();
@@ -519,8 +541,9 @@ namespace LANRERIA
                                                 "Extended Properties= 'Excel 12.0;HDR=Yes;IMEX=1'";
 
 
-                                            OleDbConnection Connection =
-                                                new OleDbConnection(ConnectionString);
+                                            using (OleDbConnection Connection =
+                                                new OleDbConnection(ConnectionString))
+                                            {
                                             Connection.Open();
                                             DataTable dt = Connection.GetOleDbSchemaTable(
                                                 OleDbSchemaGuid.Tables, null);
@@ -535,6 +558,7 @@ namespace LANRERIA
                                                 new OleDbDataAdapter(selectstr, Connection);
                                             Command.Fill(dt_GmsData);
                                             Connection.Close();
+                                            }
                                             int i = 0;
                                             /* Convert record by record and save on [t_followup] table */
                                             while (i < dt_GmsData.Rows.Count - 3)
@@ -700,8 +724,8 @@ namespace LANRERIA
                                                             adapter3.Fill(dt1);
                                                             if (dt1.Rows.Count == 0)
                                                             {
-                                                               
-
+                                                                Label1.Text += " -Error on row " + TotalRow + " No agent to assign";
+                                                                success += 1;
                                                             }
                                                             else
                                                             {

@@ -48,7 +48,7 @@ namespace LANRERIA
                 }
                 if (ddlcalstatus.SelectedValue != "49")
                 {
-                    string oldcs = Session["Callstatus"].ToString();
+                    string oldcs = Convert.ToString(Session["Callstatus"]);
                     if (ddlcalstatus.SelectedValue == oldcs)
                     {
                         lblError.Text = "Please change the callstatus";
@@ -138,7 +138,7 @@ namespace LANRERIA
             catch (Exception ex)
             {
                 lblError.Text = "NOT SUBMITTED!!! " + ex.Message;
-                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('NOT SUBMITTED!!! " + ex.Message + "');", true);
+                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('NOT SUBMITTED!!! " + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
             }
         }
 
@@ -186,9 +186,9 @@ namespace LANRERIA
                         {
                             conn.Open();
                         }
-                        if ((Request.QueryString["srno"] != null || !string.IsNullOrEmpty((Request.QueryString["srno"]))))
+                        if ((Request.QueryString["srno"] != null && !string.IsNullOrEmpty((Request.QueryString["srno"]))))
                         {
-                            sql = "SELECT top 1 * FROM  t_lostleads where srno=@srno";
+                            sql = "SELECT top 1 * FROM  t_lostleads where srno=@srno and (userid=@userid or @type='admin')";
                             bySrno = true;
                         }
                         else
@@ -199,6 +199,8 @@ namespace LANRERIA
                         if (bySrno)
                         {
                             da.SelectCommand.Parameters.AddWithValue("@srno", Request.QueryString["srno"]);
+                            da.SelectCommand.Parameters.AddWithValue("@userid", userid);
+                            da.SelectCommand.Parameters.AddWithValue("@type", Convert.ToString(Session["type"]));
                         }
                         else
                         {
@@ -237,7 +239,10 @@ namespace LANRERIA
                             txtBrand.Text = dt.Rows[0]["Brand"].ToString();
                             txtLine.Text = dt.Rows[0]["Line"].ToString();
                             txtModel.Text = dt.Rows[0]["Model"].ToString();
-                            txtShwsercntr.SelectedValue = dt.Rows[0]["Shrm_SvCtr"].ToString();
+                            if (txtShwsercntr.Items.FindByValue(dt.Rows[0]["Shrm_SvCtr"].ToString()) != null)
+                            {
+                                txtShwsercntr.SelectedValue = dt.Rows[0]["Shrm_SvCtr"].ToString();
+                            }
                             txtlastdate.Text = dt.Rows[0]["lastdatechecked"].ToString();
                             txtClbDate.Text = dt.Rows[0]["callbackdate"].ToString();
                             txtClbTime.Text = dt.Rows[0]["callbacktime"].ToString();
@@ -245,7 +250,7 @@ namespace LANRERIA
                             Session["Callstatus"] = dt.Rows[0]["callstatus"].ToString();
                             txtSummary.Value = dt.Rows[0]["description"].ToString();
 
-                            string sqlleads = "select top 3 a.srno,b.callstatus as callstatus,a.lastdatechecked,a.Description,c.fullname as Agent from t_audit as a INNER JOIN t_callstatus as b on a.callstatus = b.srno INNER JOIN t_user as c on userid = c.srno where  a.srno =(select srno from t_data where EMSreferencenumber = @EMSreferencenumber) order by a.lastdatechecked desc";
+                            string sqlleads = "select top 3 a.srno,b.callstatus as callstatus,a.lastdatechecked,a.Description,c.fullname as Agent from t_audit as a INNER JOIN t_callstatus as b on a.callstatus = b.srno INNER JOIN t_user as c on userid = c.srno where  a.srno in (select srno from t_data where EMSreferencenumber = @EMSreferencenumber and EMSreferencenumber <> '') order by a.lastdatechecked desc";
                             SqlDataAdapter da1 = new SqlDataAdapter(sqlleads, conn);
                             da1.SelectCommand.Parameters.AddWithValue("@EMSreferencenumber", dt.Rows[0]["EMSreferencenumber"].ToString());
                             DataSet ds = new DataSet();
@@ -278,8 +283,8 @@ namespace LANRERIA
             }
             catch (Exception ex)
             {
-                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('" + ex.Message + "');", true);
-                lblError.Text = ex.Message;
+                ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('" + HttpUtility.JavaScriptStringEncode(ex.Message) + "');", true);
+                lblError.Text = HttpUtility.HtmlEncode(ex.Message);
             }
         }
 

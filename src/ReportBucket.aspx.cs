@@ -35,7 +35,7 @@ namespace LANRERIA
         {
             // This is a fixed earliest selectable end date. txtrangestart_TextChanged moves it to
             // the chosen start date.
-            txtrangeend_CalendarExtender.StartDate = Convert.ToDateTime("10/22/2020");
+            txtrangeend_CalendarExtender.StartDate = new DateTime(2020, 10, 22);
             // The workload grids are rebound on every request, postbacks included, so they always
             // show current counts.
             filldata();
@@ -154,8 +154,8 @@ namespace LANRERIA
                             using (XLWorkbook wb = new XLWorkbook())
                             {
                                 wb.Worksheets.Add(dt, type);
-                                // The timestamp is formatted with the current culture and becomes
-                                // part of the download file name.
+                                // The timestamp becomes part of the download file name, so it holds
+                                // no slashes, colons or spaces.
                                 DateTime DateTime = DateTime.Now;
                                 Response.Clear();
                                 // The whole workbook is buffered so the attachment headers are
@@ -163,7 +163,7 @@ namespace LANRERIA
                                 Response.Buffer = true;
                                 Response.Charset = "";
                                 Response.ContentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
-                                Response.AddHeader("content-disposition", "attachment;filename=LANRERIA-" + type + "-" + DateTime + ".xlsx");
+                                Response.AddHeader("content-disposition", "attachment;filename=LANRERIA-" + type + "-" + DateTime.ToString("yyyyMMdd-HHmmss") + ".xlsx");
                                 using (MemoryStream MyMemoryStream = new MemoryStream())
                                 {
                                     wb.SaveAs(MyMemoryStream);
@@ -208,6 +208,10 @@ namespace LANRERIA
             {
                 query = query + "  and cast(dataloaddate as date) <= cast(@rangeend as date) ";
                 parameters.Add(new SqlParameter("@rangeend", txtrangeend.Text));
+            }
+            if (txtrangestart.Text == "" && txtrangeend.Text == "")
+            {
+                query = query + "  and cast(dataloaddate as date) = cast(getdate() as date) ";
             }
             query = query + "order by lastdatechecked desc";
             exportexcel(query, "DataloadToday", parameters.ToArray());

@@ -33,7 +33,7 @@ namespace LANRERIA
             }
             else
             {
-                var switchUrl = GetRouteUrl(switchViewRoute, new { newView = AlternateView, abs = true });
+                var switchUrl = GetRouteUrl(switchViewRoute, new { view = AlternateView, abs = true });
                 // Passing the raw URL, encoded, brings the user back to the same page after
                 // switching views.
                 switchUrl = switchUrl + "?ReturnUrl=" + Server.UrlEncode(Request.RawUrl);

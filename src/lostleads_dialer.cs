@@ -118,7 +118,11 @@ namespace LANRERIA
                 ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Error! Please use external CRM link and serach with mobile number.');", true);
             }
 
-
+            // The dialer's login must be the logged-in agent's own.
+            if (Session["UserID"] == null || userid != Session["UserID"].ToString())
+            {
+                Response.Redirect("login.aspx");
+            }
             if (Request.QueryString["ANI"] != null)
             {
 
@@ -129,7 +133,7 @@ namespace LANRERIA
             else
             {
                 ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Error! Please use external CRM link and serach with mobile number.');", true);
-
+                return;
             }
 
 
@@ -158,7 +162,7 @@ namespace LANRERIA
                 if (ddlcalstatus.SelectedValue != "49")
                 {
 
-                    string Call = Session["Callstatus"].ToString();
+                    string Call = Convert.ToString(Session["Callstatus"]);
                     if (ddlcalstatus.SelectedValue == Call)
                     {
                         lblError.Text = "Please change the callstatus";
@@ -341,7 +345,10 @@ namespace LANRERIA
                             txtBrand.Text = ds.Rows[0]["Brand"].ToString();
                             txtLine.Text = ds.Rows[0]["Line"].ToString();
                             txtModel.Text = ds.Rows[0]["Model"].ToString();
-                            txtShwsercntr.SelectedValue = ds.Rows[0]["Shrm_SvCtr"].ToString();
+                            if (txtShwsercntr.Items.FindByValue(ds.Rows[0]["Shrm_SvCtr"].ToString()) != null)
+                            {
+                                txtShwsercntr.SelectedValue = ds.Rows[0]["Shrm_SvCtr"].ToString();
+                            }
                             txtlastdate.Text = ds.Rows[0]["lastdatechecked"].ToString();
                             txtClbDate.Text = ds.Rows[0]["callbackdate"].ToString();
                             txtClbTime.Text = ds.Rows[0]["callbacktime"].ToString();
@@ -350,7 +357,7 @@ namespace LANRERIA
                             txtSummary.Value = ds.Rows[0]["description"].ToString();
 
                             string query1 = " select top 3 a.srno,b.callstatus as callstatus,a.lastdatechecked,a.Description,c.fullname as Agent from t_audit as a INNER JOIN t_callstatus as b on a.callstatus = b.srno INNER JOIN t_user as c on userid = c.srno where "
-                                          + " a.srno =(select srno from t_data where EMSreferencenumber like '%' + @ems + '%') order by a.lastdatechecked desc";
+                                          + " a.srno in (select srno from t_data where EMSreferencenumber = @ems and EMSreferencenumber <> '') order by a.lastdatechecked desc";
 
                             SqlDataAdapter sd1 = new SqlDataAdapter(query1, conn);
                             sd1.SelectCommand.Parameters.AddWithValue("@ems", ds.Rows[0]["EMSreferencenumber"].ToString());

@@ -174,6 +174,18 @@ public class AdminTests(Site site)
     }
 
     [Fact]
+    public void ImportWithNoAgentToAssignStoresNothingAndSaysSo()
+    {
+        site.Sql("update t_user set toassign=''");
+        var file = Workbook(28, Row("NOAG-1", "Kuwait", "99887711", "NoAgent", new DateTime(2026, 3, 1)));
+
+        var b = Upload(new Browser(site).Get("Import.aspx"), "btnUpload", "FileUploadControl", "Complete_noagent.xlsx", file);
+
+        Assert.Equal(" -Error on row 1 No agent to assign - 0 rows uploaded. 0 duplicates in the file. Total data is 1", b.Text("lblError"));
+        Assert.Equal(0L, site.Sql("select count(*) from t_data where EMSreferencenumber='NOAG-1'"));
+    }
+
+    [Fact]
     public void FollowupImportTakesOnlyLeadsOlderThanSevenDays()
     {
         int agent = site.Agent("flwupAgent");

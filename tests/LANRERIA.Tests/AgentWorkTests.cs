@@ -17,7 +17,10 @@ public class AgentWorkTests(Site site)
     string Stored(int srno, string columns) =>
         Convert.ToString(site.Sql("select " + columns.Replace(",", "||'|'||") + " from t_data where srno = $1", srno));
 
-    Browser Open(int agent, int srno) => new Browser(site).Get("Default.aspx?U=" + agent + "&srno=" + srno);
+    // A browser logged in as the agent (agents' password is "pw").
+    Browser As(int agent) => new Browser(site).Login((string)site.Sql("select UserName from t_user where srno = $1", agent), "pw");
+
+    Browser Open(int agent, int srno) => As(agent).Get("Default.aspx?U=" + agent + "&srno=" + srno);
 
     // Chooses Chevrolet (its lines come with the postback) and submits with line Tahoe and the given changes.
     static Browser Submit(Browser b, params (string, string)[] changes) =>
@@ -59,7 +62,7 @@ public class AgentWorkTests(Site site)
         int own = Lead(agent, 5, "Nadia");
         // ad=5 opens the first not-called lead, whoever it belongs to: other tests' leads are moved out of the way.
         site.Sql("update t_data set callstatus = 1 where callstatus = 5 and srno <> $1", own);
-        var b = new Browser(site).Get("Default.aspx?U=" + agent + "&ad=5");
+        var b = As(agent).Get("Default.aspx?U=" + agent + "&ad=5");
         int srno = int.Parse(b.Value("txtsrno"));
         Assert.Equal(Stored(srno, "FirstName"), b.Value("txtfirstname"));
         Assert.Equal("Y", Stored(srno, "Locked"));
@@ -87,7 +90,7 @@ public class AgentWorkTests(Site site)
     [InlineData("Oman", 1, "1", "Please change the callstatus")]
     public void SubmitIsRefused(string country, int leadStatus, string status, string message)
     {
-        int agent = site.Agent("aw-refused");
+        int agent = site.Agent("aw-refused" + leadStatus + status);
         int srno = Lead(agent, leadStatus, "Omar", country: country);
         var b = Open(agent, srno).Post("btnSubmit", ("ddlcalstatus", status));
         Assert.Equal(message, b.Text("lblError"));
@@ -132,7 +135,7 @@ public class AgentWorkTests(Site site)
         string mobile = NewMobile();
         int older = Lead(agent, 5, "Older", mobile);
         int srno = Lead(agent, 5, "Newer", mobile);
-        var b = new Browser(site).Get("AddNew_Dialer.aspx?userLogin=aw-dialer-ngucc&ANI=00" + mobile);
+        var b = As(agent).Get("AddNew_Dialer.aspx?userLogin=aw-dialer-ngucc&ANI=00" + mobile);
         Assert.Equal(srno.ToString(), b.Value("txtsrno"));
         Assert.Equal("Newer", b.Value("txtfirstname"));
         Assert.Equal("N|Y", Stored(older, "Locked") + "|" + Stored(srno, "Locked"));
@@ -142,5 +145,47 @@ public class AgentWorkTests(Site site)
         Assert.Equal("SUBMITTED!!! ", b.Text("lblError"));
         Assert.Equal("1|GMC|Yukon|12/14/2030|10:00||N", Stored(srno, "callstatus,Brand,Line,callbackdate,callbacktime,testdrivetype,Locked"));
         Assert.Equal(1L, site.Sql("select count(*) from t_audit where srno = $1 and callstatus = 1 and userid = $2", srno, agent));
+    }
+
+    [Fact]
+    public void DefaultWorksAsTheLoggedInAgentNotTheOneInTheAddress()
+    {
+        int me = site.Agent("aw-me"), other = site.Agent("aw-notme");
+        int mine = Lead(me, 1, "Mine");
+        Lead(other, 1, "Theirs");
+        Assert.Equal("/login.aspx", new Browser(site).Get("Default.aspx?U=" + other + "&ad=1").Location);
+        Assert.Equal(mine.ToString(), As(me).Get("Default.aspx?U=" + other + "&ad=1").Value("txtsrno"));
+    }
+
+    [Theory]
+    [InlineData("AddNew_Dialer.aspx", "t_data")]
+    [InlineData("lostleads_dialer.aspx", "t_lostleads")]
+    public void DialerPagesTakeOnlyTheLoggedInAgentsDialerLogin(string page, string table)
+    {
+        string name = "aw" + Guid.NewGuid().ToString("N")[..8], mobile = NewMobile();
+        int me = site.Agent(name + "me"), other = site.Agent(name);
+        int srno = site.Insert(table, "FirstName,Mobile,Country,callstatus,userid,Locked", "Theirs", mobile, "Kuwait", 1, other, "N");
+        string url = page + "?userLogin=" + name + "-ngucc&ANI=" + mobile;
+        Assert.Equal("/login.aspx", new Browser(site).Get(url).Location);
+        Assert.Equal("/login.aspx", As(me).Get(url).Location);
+        Assert.Equal("N", site.Sql("select Locked from " + table + " where srno = $1", srno));
+    }
+
+    [Fact]
+    public void TwoAgentsAskingForNotCalledLeadsGetDifferentOnes()
+    {
+        int first = Lead(site.Agent("aw-pool1"), 5, "Pool1"), second = Lead(site.Agent("aw-pool2"), 5, "Pool2");
+        site.Sql("update t_data set callstatus = 1 where callstatus = 5 and srno not in ($1, $2)", first, second);
+        Assert.Equal(first.ToString(), As(site.Agent("aw-pooler1")).Get("Default.aspx?ad=5").Value("txtsrno"));
+        Assert.Equal(second.ToString(), As(site.Agent("aw-pooler2")).Get("Default.aspx?ad=5").Value("txtsrno"));
+    }
+
+    [Fact]
+    public void DialerSubmitWithoutALeadIsNotSubmitted()
+    {
+        int agent = site.Agent("aw-nolead");
+        var b = As(agent).Get("AddNew_Dialer.aspx?userLogin=aw-nolead-ngucc&ANI=0000000001");
+        b.Post("btnSubmit", ("ddlcalstatus", "1"), ("ddlCountry", "Kuwait"), ("ddlbrands", "GMC"), ("ddlLine", "Yukon"));
+        Assert.Equal("NOT SUBMITTED. PLEASE TRY AGAIN ", b.Text("lblError"));
     }
 }

@@ -146,7 +146,7 @@ public class FollowupLostleadTests(Site site)
         int srno = site.Insert("t_lostleads", Cols, "Newer", "Lead", "+966" + number, "Saudi Arabia", "LD2-" + agent, "GMC", "Yukon", 49, agent);
         site.Insert("t_lostleads", Cols, "Other", "Lead", "00966" + number[..^1] + "8", "Saudi Arabia", "LD3-" + agent, "GMC", "Yukon", 49, agent);
 
-        var browser = new Browser(site).Get($"lostleads_dialer.aspx?userLogin={name}-ngucc&ANI=966" + number);
+        var browser = new Browser(site).Login(name, "pw").Get($"lostleads_dialer.aspx?userLogin={name}-ngucc&ANI=966" + number);
         Assert.Equal(srno.ToString(), browser.Value("txtsrno"));
         Assert.Equal("Newer", browser.Value("txtfirstname"));
         Assert.Equal("LD2-" + agent, browser.Value("txtemcreferencenumber"));
@@ -158,6 +158,37 @@ public class FollowupLostleadTests(Site site)
         Assert.Equal("10:30", Col("t_lostleads", "callbacktime", srno));
         Assert.Equal("", Col("t_lostleads", "substatus", srno));
         Assert.Equal("call me later", site.Sql("select Description from t_audit_lostlead where srno = $1 and callstatus = 50 and userid = $2", srno, agent));
+    }
+
+    [Theory]
+    [InlineData("Default.aspx", "t_data", 5)]
+    [InlineData("FollowUp.aspx", "t_followup", 28)]
+    [InlineData("Lostleads.aspx", "t_lostleads", 49)]
+    public void AnotherAgentsLeadOpensForAnAdminOnly(string page, string table, int status)
+    {
+        var (browser, agent) = LoggedInAgent();
+        int srno = site.Insert(table, Cols, "Other", "Agent", "0096550000009", "Kuwait", "OA-" + agent, "GMC", "Yukon", status, site.Agent("fl" + Guid.NewGuid().ToString("N")[..8]));
+        Assert.Equal("", browser.Get(page + "?srno=" + srno).Value("txtsrno"));
+        Assert.Equal("N", Col(table, "Locked", srno));
+        Assert.Equal(srno.ToString(), new Browser(site).Login("admin", "admin123").Get(page + "?srno=" + srno).Value("txtsrno"));
+    }
+
+    [Theory]
+    [InlineData("FollowUp.aspx?srno={0}", "t_followup", 28)]
+    [InlineData("lostleads_dialer.aspx?userLogin={1}&ANI=961{2}", "t_lostleads", 49)]
+    public void HistoryIsTheOneOfTheLeadWithTheSameReference(string page, string table, int status)
+    {
+        var (browser, agent) = LoggedInAgent();
+        string reference = "HR-" + agent, number = new Random().Next(10000000, 99999999).ToString();
+        int longer = site.Insert("t_data", Cols, "Longer", "Reference", "0", "Lebanon", reference + "0", "GMC", "Yukon", 3, agent);
+        int lead = site.Insert("t_data", Cols, "Hana", "Reference", "0", "Lebanon", reference, "GMC", "Yukon", 3, agent);
+        site.Insert("t_audit", "srno,callstatus,lastdatechecked,Description,userid", longer, 3, "2024-01-05 10:00:00", "call on another lead", agent);
+        site.Insert("t_audit", "srno,callstatus,lastdatechecked,Description,userid", lead, 3, "2024-01-06 10:00:00", "call on this lead", agent);
+        int srno = site.Insert(table, Cols, "Hana", "Reference", "00961" + number, "Lebanon", reference, "GMC", "Yukon", status, agent);
+
+        browser.Get(string.Format(page, srno, site.Sql("select NGUCC from t_user where srno = $1", agent), number));
+        Assert.Contains("call on this lead", browser.Html);
+        Assert.DoesNotContain("call on another lead", browser.Html);
     }
 
     [Theory]
