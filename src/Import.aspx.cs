@@ -26,8 +26,6 @@ namespace LANRERIA
         
         private static string LogFileName = System.Configuration.ConfigurationManager.AppSettings["LogFile"];
        
-        private static string FilePathst = System.Web.HttpContext.Current.Server.MapPath(LogFileName);
-
         public string FilePath = System.Web.HttpContext.Current.Server.MapPath(LogFileName);
 
         protected void Page_Load(object sender, EventArgs e)
@@ -90,7 +88,7 @@ namespace LANRERIA
 
 
                                         Microsoft.Office.Interop.Excel.Worksheet objSheet = (Microsoft.Office.Interop.Excel.Worksheet)objWBook.ActiveSheet;
-                                        for (int columns = 1; columns <= 28; columns++)
+                                        for (int row = 1; row <= 28; row++)
                                         {
                                             ((Microsoft.Office.Interop.Excel.Range)objSheet.Rows[1])
                                                 .Delete(Microsoft.Office.Interop.Excel.XlDeleteShiftDirection.xlShiftUp);
@@ -133,7 +131,7 @@ namespace LANRERIA
                                             /* Read file data into a datatable */
                                             int TotalRow = 0;
                                             int Duplicate = 0;
-                                            int success = 0;
+                                            int notUploaded = 0;
 
                                             DataTable dt_GmsData = new DataTable();
 
@@ -314,12 +312,11 @@ namespace LANRERIA
                                                         if (dt1.Rows.Count == 0)
                                                         {
                                                             lblError.Text += " -Error on row " + TotalRow + " No agent to assign";
-                                                            success += 1;
+                                                            notUploaded += 1;
                                                         }
                                                         else
                                                         {
                                                             string userno = dt1.Rows[0]["srno"].ToString();
-                                                            string usernm = dt1.Rows[0]["Username"].ToString();
 
                                                             string sql =
                                                                 "insert into t_data ([Enquiry_Type],[LeadSource],[EMSreferencenumber]," +
@@ -376,7 +373,7 @@ namespace LANRERIA
                                                 catch (Exception exception)
                                                 {
                                                     lblError.Text += " -Error on row " + TotalRow + " " + exception.Message;
-                                                    success += 1;
+                                                    notUploaded += 1;
                                                 }
 
                                                 i += 1;
@@ -386,14 +383,14 @@ namespace LANRERIA
 
                                             if (TotalRow == dt_GmsData.Rows.Count - 3)
                                             {
-                                                lblError.Text += " - " + (TotalRow - Duplicate - success) +
+                                                lblError.Text += " - " + (TotalRow - Duplicate - notUploaded) +
                                                                  " rows uploaded. " +
                                                                  Duplicate + " duplicates in the file. Total data is " + TotalRow;
                                             }
                                             else
                                             {
                                                 lblError.Text += " -Error Data count with dataloaded not matching, Only " +
-                                                                 (TotalRow - Duplicate - success) + " rows uploaded.";
+                                                                 (TotalRow - Duplicate - notUploaded) + " rows uploaded.";
 
 
                                             }
@@ -409,13 +406,13 @@ namespace LANRERIA
                                     }
                                 }
 
-                                catch(Exception a)
+                                catch(Exception ex)
                                 {
-                                    lblError.Text += a.Message;
+                                    lblError.Text += ex.Message;
                                     using (StreamWriter sw = new StreamWriter(FilePath, true))
                                     {
-                                        sw.WriteLine("Message : LANRERIA_IMPORT" + a.Message + Environment.NewLine +
-                                            "StackTrace :" + a.StackTrace + Environment.NewLine +
+                                        sw.WriteLine("Message : LANRERIA_IMPORT" + ex.Message + Environment.NewLine +
+                                            "StackTrace :" + ex.StackTrace + Environment.NewLine +
                                             "Date :" + DateTime.Now.ToString());
                                         sw.WriteLine(Environment.NewLine +
                                             "-----------------------------------------------------------------------------" +
@@ -490,7 +487,7 @@ namespace LANRERIA
                                         Microsoft.Office.Interop.Excel.Worksheet objSheet = (Microsoft.Office.Interop.Excel.Worksheet)objWBook.ActiveSheet;
                                        
 
-                                        for (int columns = 1; columns <= 13; columns++)
+                                        for (int row = 1; row <= 13; row++)
                                         {
                                             ((Microsoft.Office.Interop.Excel.Range)objSheet.Rows[1])
                                                 .Delete(Microsoft.Office.Interop.Excel.XlDeleteShiftDirection.xlShiftUp);
@@ -532,7 +529,7 @@ namespace LANRERIA
                                         {
                                             int TotalRow = 0;
                                             int Duplicate = 0;
-                                            int success = 0;
+                                            int notUploaded = 0;
                                             DataTable dt_GmsData = new DataTable();
                                             /* Read file data into a datatable */
                                             string ConnectionString =
@@ -672,7 +669,7 @@ namespace LANRERIA
                                                         DateTime createdate = Convert.ToDateTime(Create);
                                                         if (createdate > DateTime.Now.Date.AddDays(-7))
                                                         {
-                                                            success++;
+                                                            notUploaded++;
                                                         }
                                                         else
                                                         {
@@ -725,13 +722,12 @@ namespace LANRERIA
                                                             if (dt1.Rows.Count == 0)
                                                             {
                                                                 Label1.Text += " -Error on row " + TotalRow + " No agent to assign";
-                                                                success += 1;
+                                                                notUploaded += 1;
                                                             }
                                                             else
                                                             {
                                                                 /* Assign user and save data in [t_followup] table */
                                                                 string userno = dt1.Rows[0]["srno"].ToString();
-                                                                string usernm = dt1.Rows[0]["Username"].ToString();
 
                                                                 string sql =
                                                                     "insert into t_followup ([Enquiry_Type],[LeadSource],[EMSreferencenumber]," +
@@ -781,7 +777,7 @@ namespace LANRERIA
                                                 catch (Exception exception)
                                                 {
                                                     Label1.Text += " -Error on row " + TotalRow + " " + exception.Message;
-                                                    success += 1;
+                                                    notUploaded += 1;
                                                 }
 
                                                 i += 1;
@@ -790,13 +786,13 @@ namespace LANRERIA
                                             
                                             if (TotalRow == dt_GmsData.Rows.Count - 3)
                                             {
-                                                Label1.Text += " - " + (TotalRow - Duplicate - success) + " rows uploaded. " +
+                                                Label1.Text += " - " + (TotalRow - Duplicate - notUploaded) + " rows uploaded. " +
                                                                Duplicate + " duplicates in the file. Total data is " + TotalRow;
                                             }
                                             else
                                             {
                                                 Label1.Text += " -Error Data count with dataloaded not matching, Only " +
-                                                               (TotalRow - Duplicate - success) + " rows uploaded.";
+                                                               (TotalRow - Duplicate - notUploaded) + " rows uploaded.";
                                             }
 
 
@@ -810,13 +806,13 @@ namespace LANRERIA
                                     }
                                 }
 
-                                catch(Exception a)
+                                catch(Exception ex)
                                 {
-                                    Label1.Text += a.Message;
+                                    Label1.Text += ex.Message;
                                     using (StreamWriter sw = new StreamWriter(FilePath, true))
                                     {
-                                        sw.WriteLine("Message : LANRERIA_IMPORT" + a.Message + Environment.NewLine +
-                                            "StackTrace :" + a.StackTrace + Environment.NewLine +
+                                        sw.WriteLine("Message : LANRERIA_IMPORT" + ex.Message + Environment.NewLine +
+                                            "StackTrace :" + ex.StackTrace + Environment.NewLine +
                                             "Date :" + DateTime.Now.ToString());
                                         sw.WriteLine(Environment.NewLine +
                                             "-----------------------------------------------------------------------------" +
