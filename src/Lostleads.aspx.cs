@@ -13,8 +13,6 @@ namespace LANRERIA
     {
         public string constring = System.Configuration.ConfigurationManager.ConnectionStrings["conString"].ConnectionString;
         private string userid = "";
-        private string username = "";
-        private string mob = "";
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Session["UserID"] != null)
@@ -66,41 +64,41 @@ namespace LANRERIA
                             SqlCommand cmd = new SqlCommand("sp_update_lostlead", conn);
                             cmd.CommandType = CommandType.StoredProcedure;
 
-                            cmd.Parameters.Add("@srno", SqlDbType.NVarChar).Value = (txtsrno.Text);
-                            cmd.Parameters.Add("@Title", SqlDbType.NVarChar).Value = (txtsal.Text);
-                            cmd.Parameters.Add("@FirstName", SqlDbType.NVarChar).Value = (txtfirstname.Text);
-                            cmd.Parameters.Add("@LastName", SqlDbType.NVarChar).Value = (txtLastname.Text);
-                            cmd.Parameters.Add("@Mobile", SqlDbType.NVarChar).Value = (txtMob.Text);
-                            cmd.Parameters.Add("@Telephone", SqlDbType.NVarChar).Value = (txtTelephone.Text);
-                            cmd.Parameters.Add("@Email", SqlDbType.NVarChar).Value = (txtEmail.Text);
-                            cmd.Parameters.Add("@Country", SqlDbType.NVarChar).Value = (ddlCountry.SelectedValue);
+                            cmd.Parameters.Add("@srno", SqlDbType.NVarChar).Value = txtsrno.Text;
+                            cmd.Parameters.Add("@Title", SqlDbType.NVarChar).Value = txtsal.Text;
+                            cmd.Parameters.Add("@FirstName", SqlDbType.NVarChar).Value = txtfirstname.Text;
+                            cmd.Parameters.Add("@LastName", SqlDbType.NVarChar).Value = txtLastname.Text;
+                            cmd.Parameters.Add("@Mobile", SqlDbType.NVarChar).Value = txtMob.Text;
+                            cmd.Parameters.Add("@Telephone", SqlDbType.NVarChar).Value = txtTelephone.Text;
+                            cmd.Parameters.Add("@Email", SqlDbType.NVarChar).Value = txtEmail.Text;
+                            cmd.Parameters.Add("@Country", SqlDbType.NVarChar).Value = ddlCountry.SelectedValue;
                             if (rblNameConfirmed.SelectedValue != null)
                             {
-                                cmd.Parameters.Add("@isNameConfirmed", SqlDbType.NVarChar).Value = (rblNameConfirmed.SelectedValue.Trim());
+                                cmd.Parameters.Add("@isNameConfirmed", SqlDbType.NVarChar).Value = rblNameConfirmed.SelectedValue.Trim();
                             }
                             else
                             {
                                 cmd.Parameters.Add("@isNameConfirmed", SqlDbType.NVarChar).Value = "";
                             }
-                            cmd.Parameters.Add("@custcomments", SqlDbType.NVarChar).Value = (txtcustcomments.Text).Trim();
-                            cmd.Parameters.Add("@Shrm_SvCtr", SqlDbType.NVarChar).Value = (txtShwsercntr.SelectedValue);
-                            cmd.Parameters.Add("@Dealer", SqlDbType.NVarChar).Value = (txtDealer.Text);
-                            cmd.Parameters.Add("@Brand", SqlDbType.NVarChar).Value = (txtBrand.Text);
-                            cmd.Parameters.Add("@Line", SqlDbType.NVarChar).Value = (txtLine.Text);
-                            cmd.Parameters.Add("@Model", SqlDbType.NVarChar).Value = (txtModel.Text);
-                            cmd.Parameters.Add("@callstatus", SqlDbType.NVarChar).Value = (ddlcalstatus.SelectedValue);
-                            cmd.Parameters.Add("@userid", SqlDbType.NVarChar).Value = (Convert.ToInt32(userid));
-                            cmd.Parameters.Add("@description", SqlDbType.NVarChar).Value = (txtSummary.Value);
+                            cmd.Parameters.Add("@custcomments", SqlDbType.NVarChar).Value = txtcustcomments.Text.Trim();
+                            cmd.Parameters.Add("@Shrm_SvCtr", SqlDbType.NVarChar).Value = txtShwsercntr.SelectedValue;
+                            cmd.Parameters.Add("@Dealer", SqlDbType.NVarChar).Value = txtDealer.Text;
+                            cmd.Parameters.Add("@Brand", SqlDbType.NVarChar).Value = txtBrand.Text;
+                            cmd.Parameters.Add("@Line", SqlDbType.NVarChar).Value = txtLine.Text;
+                            cmd.Parameters.Add("@Model", SqlDbType.NVarChar).Value = txtModel.Text;
+                            cmd.Parameters.Add("@callstatus", SqlDbType.NVarChar).Value = ddlcalstatus.SelectedValue;
+                            cmd.Parameters.Add("@userid", SqlDbType.NVarChar).Value = Convert.ToInt32(userid);
+                            cmd.Parameters.Add("@description", SqlDbType.NVarChar).Value = txtSummary.Value;
 
-                            cmd.Parameters.Add("@callbackdate", SqlDbType.NVarChar).Value = (txtClbDate.Text);
-                            cmd.Parameters.Add("@substatus", SqlDbType.NVarChar).Value = (ddlSubStatus.SelectedValue);
+                            cmd.Parameters.Add("@callbackdate", SqlDbType.NVarChar).Value = txtClbDate.Text;
+                            cmd.Parameters.Add("@substatus", SqlDbType.NVarChar).Value = ddlSubStatus.SelectedValue;
                             if (txtClbDate.Text != "")
                             {
-                                cmd.Parameters.Add("@callbacktime", SqlDbType.NVarChar).Value = (txtClbTime.Text);
+                                cmd.Parameters.Add("@callbacktime", SqlDbType.NVarChar).Value = txtClbTime.Text;
                             }
                             else
                             {
-                                cmd.Parameters.Add("@callbacktime", SqlDbType.NVarChar).Value = ("");
+                                cmd.Parameters.Add("@callbacktime", SqlDbType.NVarChar).Value = "";
                             }
 
                             cmd.ExecuteNonQuery();
@@ -186,7 +184,7 @@ namespace LANRERIA
                         {
                             conn.Open();
                         }
-                        if ((Request.QueryString["srno"] != null && !string.IsNullOrEmpty((Request.QueryString["srno"]))))
+                        if (Request.QueryString["srno"] != null && !string.IsNullOrEmpty(Request.QueryString["srno"]))
                         {
                             sql = "SELECT top 1 * FROM  t_lostleads where srno=@srno and (userid=@userid or @type='admin')";
                             bySrno = true;
@@ -211,10 +209,10 @@ namespace LANRERIA
                         da.Fill(dt);
                         if (dt.Rows.Count > 0)
                         {
-                            string txt = dt.Rows[0]["SrNo"].ToString();
+                            string srno = dt.Rows[0]["SrNo"].ToString();
                             string sqlup = "Update t_lostleads set Locked='Y' where Srno =@srno";
                             SqlCommand cmd1 = new SqlCommand(sqlup, conn);
-                            cmd1.Parameters.AddWithValue("@srno", txt);
+                            cmd1.Parameters.AddWithValue("@srno", srno);
                             cmd1.ExecuteNonQuery();
                             txtsrno.Text = dt.Rows[0]["SrNo"].ToString();
                             txtenquirytype.Text = dt.Rows[0]["Enquiry_Type"].ToString();
@@ -260,7 +258,7 @@ namespace LANRERIA
 
                             string sqlfollowup = "select top 3 a.srno,b.callstatus as callstatus,a.lastdatechecked,a.Description,c.fullname as Agent from t_audit_lostlead as a INNER JOIN t_callstatus as b on a.callstatus = b.srno INNER JOIN t_user as c on userid = c.srno where a.srno = @srno order by a.lastdatechecked desc";
                             SqlDataAdapter da2 = new SqlDataAdapter(sqlfollowup, conn);
-                            da2.SelectCommand.Parameters.AddWithValue("@srno", txt);
+                            da2.SelectCommand.Parameters.AddWithValue("@srno", srno);
                             DataSet ds2 = new DataSet();
                             da2.Fill(ds2);
                             gvfollowupaudit.DataSource = ds2;

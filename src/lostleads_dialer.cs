@@ -137,7 +137,7 @@ namespace LANRERIA
             }
 
 
-            if (!(IsPostBack))
+            if (!IsPostBack)
             {
                 clear();
                 fillddl();
@@ -162,8 +162,8 @@ namespace LANRERIA
                 if (ddlcalstatus.SelectedValue != "49")
                 {
 
-                    string Call = Convert.ToString(Session["Callstatus"]);
-                    if (ddlcalstatus.SelectedValue == Call)
+                    string callstatus = Convert.ToString(Session["Callstatus"]);
+                    if (ddlcalstatus.SelectedValue == callstatus)
                     {
                         lblError.Text = "Please change the callstatus";
                         ScriptManager.RegisterClientScriptBlock(this.Page, typeof(Page), "clentscript", "alert('Please change the callstatus');", true);
@@ -267,8 +267,6 @@ namespace LANRERIA
         {
             DataTable ds = new DataTable();
             DataTable ds2 = new DataTable();
-
-            DataTable dswarr = new DataTable();
             using (SqlConnection conn = new SqlConnection(constring))
             {
                 using (SqlCommand cmd = new SqlCommand())
