@@ -174,9 +174,9 @@ namespace LANRERIA
                         {
                             string srno = dt.Rows[0]["SrNo"].ToString();
                             //lock
-                            string updateduplicates = "Update t_data set Locked='Y' where Srno =" + srno;
-                            SqlCommand c = new SqlCommand(updateduplicates, con);
-                            c.ExecuteNonQuery();
+                            string query = "Update t_data set Locked='Y' where Srno =" + srno;
+                            SqlCommand cmdlocked = new SqlCommand(query, con);
+                            cmdlocked.ExecuteNonQuery();
                             //end
                             txtsrno.Text = dt.Rows[0]["SrNo"].ToString();
                             txtenquirytype.Text = dt.Rows[0]["Enquiry_Type"].ToString();
@@ -328,8 +328,8 @@ namespace LANRERIA
                 if (ddlcalstatus.SelectedValue != "5")
 
                 {
-                    string calserieslocked = Convert.ToString(Session["Callstatus"]);
-                    if (ddlcalstatus.SelectedValue == calserieslocked)
+                    string callstatus = Convert.ToString(Session["Callstatus"]);
+                    if (ddlcalstatus.SelectedValue == callstatus)
                     {
 
                         lblError.Text = "Please change the callstatus";

@@ -87,7 +87,7 @@ namespace LANRERIA
                 {
                     using (SqlCommand cmd = new SqlCommand())
                     {
-                        string sqlQurey = "";
+                        string sqlQuery = "";
                         lblError.Text = "";
                         if (con != null && con.State == (System.Data.ConnectionState.Closed))
                         {
@@ -95,20 +95,20 @@ namespace LANRERIA
                         }
                         if (Request.QueryString["srno"] != null && !string.IsNullOrEmpty(Request.QueryString["srno"]))
                         {
-                            sqlQurey = "SELECT top 1 * FROM  t_data where srno=@srno and (userid=@userid or @type='admin')";
+                            sqlQuery = "SELECT top 1 * FROM  t_data where srno=@srno and (userid=@userid or @type='admin')";
                         }
                         else
                         {
                             if (Request.QueryString["ad"] == "5")
                             {
-                                sqlQurey = "SELECT top 1 * FROM  dbo.t_data where  callstatus=@ad and isnull(Locked,'N') <> 'Y'";
+                                sqlQuery = "SELECT top 1 * FROM  dbo.t_data where  callstatus=@ad and isnull(Locked,'N') <> 'Y'";
                             }
                             else
                             {
-                                sqlQurey = "SELECT top 1 * FROM  dbo.t_data where   userid =@userid and  callstatus=@ad";
+                                sqlQuery = "SELECT top 1 * FROM  dbo.t_data where   userid =@userid and  callstatus=@ad";
                             }
                         }
-                        SqlCommand cmdData = new SqlCommand(sqlQurey, con);
+                        SqlCommand cmdData = new SqlCommand(sqlQuery, con);
                         cmdData.Parameters.AddWithValue("@srno", (object)Request.QueryString["srno"] ?? DBNull.Value);
                         cmdData.Parameters.AddWithValue("@ad", (object)Request.QueryString["ad"] ?? DBNull.Value);
                         cmdData.Parameters.AddWithValue("@userid", (object)userid ?? DBNull.Value);

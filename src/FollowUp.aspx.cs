@@ -72,7 +72,7 @@ namespace LANRERIA
         #region histroy
         private void filldata()
         {
-            string cmd = "";
+            string sqlQuery = "";
             try
             {
                 using (SqlConnection myConnection = new SqlConnection(constring))
@@ -86,13 +86,13 @@ namespace LANRERIA
                         }
                         if ((Request.QueryString["srno"] != null) && (!string.IsNullOrEmpty(Request.QueryString["srno"])))
                         {
-                            cmd = @"SELECT top 1 * FROM  t_followup where srno=@srno and (userid=@userid or @type='admin')";
+                            sqlQuery = @"SELECT top 1 * FROM  t_followup where srno=@srno and (userid=@userid or @type='admin')";
                         }
                         else
                         {
-                            cmd = @"SELECT top 1 * FROM  t_followup where   userid =@userid and  callstatus=@ad  order by appointmentdate";
+                            sqlQuery = @"SELECT top 1 * FROM  t_followup where   userid =@userid and  callstatus=@ad  order by appointmentdate";
                         }
-                        SqlDataAdapter myAdapter = new SqlDataAdapter(cmd, myConnection);
+                        SqlDataAdapter myAdapter = new SqlDataAdapter(sqlQuery, myConnection);
                         myAdapter.SelectCommand.Parameters.AddWithValue("@srno", (object)Request.QueryString["srno"] ?? DBNull.Value);
                         myAdapter.SelectCommand.Parameters.AddWithValue("@userid", userid);
                         myAdapter.SelectCommand.Parameters.AddWithValue("@type", Convert.ToString(Session["type"]));

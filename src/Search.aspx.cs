@@ -30,7 +30,7 @@ namespace LANRERIA
             if (!IsPostBack)
             {
                 // The status list is bound once so the selected status survives postbacks.
-                fillDLL();
+                fillddl();
 
             }
         }
@@ -41,7 +41,7 @@ namespace LANRERIA
         /// </summary>
         private void filldata()
         {
-            List<Records> query2 = new List<Records>();
+            List<Records> records = new List<Records>();
             using (System.Data.SqlClient.SqlConnection cs = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["conString"].ToString()))
             {
                 using (System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand())
@@ -69,7 +69,7 @@ namespace LANRERIA
                                 CallBackDate = sdr["CallBackDate"].ToString(),
                                 Lastdatechecked = sdr["Lastdatechecked"].ToString()
                             };
-                            query2.Add(re);
+                            records.Add(re);
                         }
                     }
                     cs.Close();
@@ -81,7 +81,7 @@ namespace LANRERIA
             // list stays empty and the grid shows no rows.
             if (txtSearch.Text != "")
             {
-                someRecordListfilter = query2.Where(s => s.srno.Contains(txtSearch.Text) || s.FirstName.Contains(txtSearch.Text) || s.LastName.Contains(txtSearch.Text) || s.Mobile.Contains(txtSearch.Text) || s.Telephone.Contains(txtSearch.Text) || s.Email.Contains(txtSearch.Text) || s.EMSreferencenumber.Contains(txtSearch.Text)).ToList();
+                someRecordListfilter = records.Where(s => s.srno.Contains(txtSearch.Text) || s.FirstName.Contains(txtSearch.Text) || s.LastName.Contains(txtSearch.Text) || s.Mobile.Contains(txtSearch.Text) || s.Telephone.Contains(txtSearch.Text) || s.Email.Contains(txtSearch.Text) || s.EMSreferencenumber.Contains(txtSearch.Text)).ToList();
             }
             
             // The status filter replaces the text filter's result instead of narrowing it. When a
@@ -90,14 +90,14 @@ namespace LANRERIA
             {
                 // The comparison uses the displayed status text, not the dropdown value (the srno
                 // of t_callstatus).
-                someRecordListfilter = query2.Where(s => s.Status == ddlCallstatus.SelectedItem.Text).ToList();
+                someRecordListfilter = records.Where(s => s.Status == ddlCallstatus.SelectedItem.Text).ToList();
             }
 
             GVLISTTOCALL.DataSource = someRecordListfilter;
             GVLISTTOCALL.DataBind();
 
-            query2.Clear();
-            List<Records> query2followup = new List<Records>();
+            records.Clear();
+            List<Records> recordsfollowup = new List<Records>();
             using (System.Data.SqlClient.SqlConnection cs = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["conString"].ToString()))
             {
                 using (System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand())
@@ -125,7 +125,7 @@ namespace LANRERIA
                                 CallBackDate = sdr["CallBackDate"].ToString(),
                                 Lastdatechecked = sdr["Lastdatechecked"].ToString()
                             };
-                            query2followup.Add(re);
+                            recordsfollowup.Add(re);
                         }
                     }
                     cs.Close();
@@ -135,18 +135,18 @@ namespace LANRERIA
             List<Records> someRecordListfilterfollowup = new List<Records>();
             if (txtSearch.Text != "")
             {
-                someRecordListfilterfollowup = query2followup.Where(s => s.srno.Contains(txtSearch.Text) || s.FirstName.Contains(txtSearch.Text) || s.LastName.Contains(txtSearch.Text) || s.Mobile.Contains(txtSearch.Text) || s.Telephone.Contains(txtSearch.Text) || s.Email.Contains(txtSearch.Text) || s.EMSreferencenumber.Contains(txtSearch.Text)).ToList();
+                someRecordListfilterfollowup = recordsfollowup.Where(s => s.srno.Contains(txtSearch.Text) || s.FirstName.Contains(txtSearch.Text) || s.LastName.Contains(txtSearch.Text) || s.Mobile.Contains(txtSearch.Text) || s.Telephone.Contains(txtSearch.Text) || s.Email.Contains(txtSearch.Text) || s.EMSreferencenumber.Contains(txtSearch.Text)).ToList();
             }
             
             if (ddlCallstatus.SelectedValue != "")
             {
-                someRecordListfilterfollowup = query2followup.Where(s => s.Status == ddlCallstatus.SelectedItem.Text).ToList();
+                someRecordListfilterfollowup = recordsfollowup.Where(s => s.Status == ddlCallstatus.SelectedItem.Text).ToList();
             }
 
             GridView1.DataSource = someRecordListfilterfollowup;
             GridView1.DataBind();
 
-            List<Records> query2Lostleads = new List<Records>();
+            List<Records> recordsLostleads = new List<Records>();
             using (System.Data.SqlClient.SqlConnection cs = new System.Data.SqlClient.SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["conString"].ToString()))
             {
                 using (System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand())
@@ -174,7 +174,7 @@ namespace LANRERIA
                                 Lastdatechecked = sdr["Lastdatechecked"].ToString(),
                                 AppointmentDate  = ""
                             };
-                            query2Lostleads.Add(re);
+                            recordsLostleads.Add(re);
                         }
                     }
                     cs.Close();
@@ -184,18 +184,18 @@ namespace LANRERIA
             List<Records> someRecordListfilterLostleads = new List<Records>();
             if (txtSearch.Text != "")
             {
-                someRecordListfilterLostleads = query2Lostleads.Where(s => s.srno.Contains(txtSearch.Text) || s.FirstName.Contains(txtSearch.Text) || s.LastName.Contains(txtSearch.Text) || s.Mobile.Contains(txtSearch.Text) || s.Telephone.Contains(txtSearch.Text) || s.Email.Contains(txtSearch.Text) || s.EMSreferencenumber.Contains(txtSearch.Text)).ToList();
+                someRecordListfilterLostleads = recordsLostleads.Where(s => s.srno.Contains(txtSearch.Text) || s.FirstName.Contains(txtSearch.Text) || s.LastName.Contains(txtSearch.Text) || s.Mobile.Contains(txtSearch.Text) || s.Telephone.Contains(txtSearch.Text) || s.Email.Contains(txtSearch.Text) || s.EMSreferencenumber.Contains(txtSearch.Text)).ToList();
             }
             if (ddlCallstatus.SelectedValue != "")
             {
-                someRecordListfilterLostleads = query2Lostleads.Where(s => s.Status == ddlCallstatus.SelectedItem.Text).ToList();
+                someRecordListfilterLostleads = recordsLostleads.Where(s => s.Status == ddlCallstatus.SelectedItem.Text).ToList();
             }
 
             GridView2.DataSource = someRecordListfilterLostleads;
             GridView2.DataBind();
         }
 
-        private void fillDLL()
+        private void fillddl()
         {
             string strselectdata = "Select srno,callstatus from t_callstatus";
             SqlCommand cmdselectdata = new SqlCommand(strselectdata, conn);
