@@ -156,14 +156,14 @@ namespace LANRERIA
                                 wb.Worksheets.Add(dt, type);
                                 // The timestamp becomes part of the download file name, so it holds
                                 // no slashes, colons or spaces.
-                                DateTime DateTime = DateTime.Now;
+                                DateTime now = DateTime.Now;
                                 Response.Clear();
                                 // The whole workbook is buffered so the attachment headers are
                                 // sent before any content.
                                 Response.Buffer = true;
                                 Response.Charset = "";
                                 Response.ContentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
-                                Response.AddHeader("content-disposition", "attachment;filename=LANRERIA-" + type + "-" + DateTime.ToString("yyyyMMdd-HHmmss") + ".xlsx");
+                                Response.AddHeader("content-disposition", "attachment;filename=LANRERIA-" + type + "-" + now.ToString("yyyyMMdd-HHmmss") + ".xlsx");
                                 using (MemoryStream MyMemoryStream = new MemoryStream())
                                 {
                                     wb.SaveAs(MyMemoryStream);
@@ -292,14 +292,13 @@ namespace LANRERIA
 
         protected void btnAssign_Click(object sender, EventArgs e)
         {
-            // Disposing cs also disposes the page-level conn, because they are the same object.
-            using (SqlConnection cs = conn)
+            using (conn)
             {
                 using (SqlCommand cmd = new SqlCommand())
                 {
-                    cmd.CommandText = "UPDATE t_user SET [toassign] = @active WHERE srno=@UserName";
-                    cmd.Connection = cs;
-                    cs.Open();
+                    cmd.CommandText = "UPDATE t_user SET [toassign] = @active WHERE srno=@srno";
+                    cmd.Connection = conn;
+                    conn.Open();
                     foreach (GridViewRow row in Gridview1.Rows)
                     {
                         string srno = (row.FindControl("lblSrno") as Label).Text;
@@ -312,12 +311,12 @@ namespace LANRERIA
                         // The same command is reused for every row, so parameters must be cleared
                         // each time to avoid duplicate-name errors.
                         cmd.Parameters.Clear();
-                        cmd.Parameters.AddWithValue("@username", srno);
+                        cmd.Parameters.AddWithValue("@srno", srno);
                         cmd.Parameters.AddWithValue("@active", active);
                         cmd.ExecuteNonQuery();
 
                     }
-                    cs.Close();
+                    conn.Close();
                     // Reloading the page runs fillgrid again, showing the values just saved.
                     Response.Redirect(Request.Url.AbsoluteUri);
                 }
