@@ -22,16 +22,14 @@ namespace LANRERIA
     public partial class Dashboard : System.Web.UI.Page
     {
 
-        string Year = "";
+        public static string constring = ConfigurationManager.ConnectionStrings["conString"].ConnectionString;
+        static string LogFileName = ConfigurationManager.AppSettings["LogFile"];
         /// <summary>
         /// FilePath is worked out once, when the class is first used, from HttpContext.Current, so
         /// that first use must happen inside a request. Every web method's catch block appends to
         /// this one file.
         /// </summary>
-        public static string constring = ConfigurationManager.ConnectionStrings["conString"].ConnectionString;
-        static string LogFileName = ConfigurationManager.AppSettings["LogFile"];
         static string FilePath = HttpContext.Current.Server.MapPath(LogFileName);
-        static string path = System.IO.Directory.GetCurrentDirectory();
         protected void Page_Load(object sender, EventArgs e)
         {
 
@@ -39,8 +37,6 @@ namespace LANRERIA
             // from view state, and the SelectedIndexChanged handlers refill them.
             if (!IsPostBack)
             {
-
-                Year = ddlYear.SelectedValue.ToString();
                 loadyear();
                 // This must run after loadyear, which selects the current year; before that
                 // ddlYear has no items to convert.
@@ -192,8 +188,6 @@ namespace LANRERIA
         [WebMethod]
         public static string[] GetDataReceived(string Year, string Month, string Country, string Dealer)
         {
-
-            HttpContext context = HttpContext.Current;
 
             List<string> getlCountryData = new List<string>();
             // On any failure the error is logged and the rows read so far are still returned, so
