@@ -52,16 +52,16 @@ sealed class Engine
     public void RunBatch(string text, Dictionary<string, object> prm, Session s, Tds o, bool inProc)
     {
         var t = Translator.Lex(text);
-        if (t.Count > 2 && t[0].W("create") && (t[1].W("proc") || t[1].W("procedure")))
+        if (t.Count > 2 && t[0].IsWord("create") && (t[1].IsWord("proc") || t[1].IsWord("procedure")))
         {
             CreateProc(text, t);
             o.Done(inProc ? Tds.DONEINPROC : Tds.DONE, 0, 0, 0);
             return;
         }
-        var stmts = t.Count > 1 && t[0].W("create") && t[1].W("view") ? new List<List<Tok>> { t } : Translator.Split(t);
+        var stmts = t.Count > 1 && t[0].IsWord("create") && t[1].IsWord("view") ? new List<List<Tok>> { t } : Translator.Split(t);
         foreach (var st in stmts)
         {
-            if (st.Count > 1 && st[0].W("set") && st[1].W("nocount")) { s.NoCount = st.Count > 2 && st[2].W("on"); continue; }
+            if (st.Count > 1 && st[0].IsWord("set") && st[1].IsWord("nocount")) { s.NoCount = st.Count > 2 && st[2].IsWord("on"); continue; }
             Exec(Translator.Translate(st), prm, s, o, inProc);
         }
     }
@@ -100,17 +100,17 @@ sealed class Engine
         for (int i = 3; i < t.Count && asAt < 0; i++)
         {
             if (t[i].Is("(")) d++; else if (t[i].Is(")")) d--;
-            else if (d == 0 && t[i].W("as")) asAt = i;
+            else if (d == 0 && t[i].IsWord("as")) asAt = i;
         }
         if (asAt < 0) throw new Exception("CREATE PROCEDURE without AS");
         var decl = t.GetRange(3, asAt - 3);
         var lines = new List<string>(); var piece = new List<Tok>();
         d = 0;
-        foreach (var x in decl.Append(new Tok(K.Op, ",")))
+        foreach (var x in decl.Append(new Tok(Kind.Op, ",")))
         {
             if (x.Is("(")) d++; else if (x.Is(")")) d--;
             if (d > 0 || !x.Is(",")) { piece.Add(x); continue; }
-            if (piece.Count == 0 || piece[0].K != K.Param) throw new Exception("bad parameter list in CREATE PROCEDURE");
+            if (piece.Count == 0 || piece[0].Kind != Kind.Param) throw new Exception("bad parameter list in CREATE PROCEDURE");
             int eq = piece.FindIndex(p => p.Is("="));
             var def = eq < 0 ? null : piece.Skip(eq + 1).ToList();
             lines.Add(piece[0].ToString() + (def == null ? "" : "=" + Translator.Translate(def)));
@@ -118,11 +118,11 @@ sealed class Engine
         }
         int bs = asAt + 1, be = t.Count - 1;
         while (be > bs && t[be].Is(";")) be--;
-        if (bs < be && t[bs].W("begin") && t[be].W("end")) { bs++; be--; }
-        string body = bs <= be ? text[t[bs].P..(be + 1 < t.Count ? t[be + 1].P : text.Length)] : "";
+        if (bs < be && t[bs].IsWord("begin") && t[be].IsWord("end")) { bs++; be--; }
+        string body = bs <= be ? text[t[bs].Start..(be + 1 < t.Count ? t[be + 1].Start : text.Length)] : "";
         using var c = db.CreateCommand();
         c.CommandText = "INSERT INTO __procs (name, params, body) VALUES (@n, @p, @b)";
-        c.Parameters.AddWithValue("@n", t[2].T);
+        c.Parameters.AddWithValue("@n", t[2].Text);
         c.Parameters.AddWithValue("@p", string.Join("\n", lines));
         c.Parameters.AddWithValue("@b", body);
         c.ExecuteNonQuery();
@@ -132,7 +132,7 @@ sealed class Engine
     {
         var nt = Translator.Lex(name);
         Translator.DropPrefixes(nt);
-        name = nt.Count > 0 ? nt[^1].T : name;
+        name = nt.Count > 0 ? nt[^1].Text : name;
         string ps, body;
         using (var c = db.CreateCommand())
         {

@@ -1,25 +1,25 @@
 // Stand-in for Microsoft SQL Server (TDS over TCP, executing through SQLite), because SQL Server
 // cannot be had on these Linux machines. This file turns the T-SQL this project uses into SQLite SQL:
-// exactly the constructs listed in the project's design (PLAN section 3), nothing more.
+// exactly the constructs that the project's code and db/LANRERIA.sql use, nothing more.
 using System.Text;
 
 namespace SqlServer;
 
-enum K { Word, Quoted, Str, Num, Param, Op, Raw }
+enum Kind { Word, Quoted, Str, Num, Param, Op, Raw }
 
 sealed class Tok
 {
-    public K K; public string T; public int P = -1, E = -1;   // kind, text (unquoted for Str/Quoted), source span
-    public Tok(K k, string t, int p = -1, int e = -1) { K = k; T = t; P = p; E = e; }
-    public bool W(string w) => K == K.Word && string.Equals(T, w, StringComparison.OrdinalIgnoreCase);
-    public bool Is(string op) => K == K.Op && T == op;
-    public bool Name => K == K.Word || K == K.Quoted;
-    public override string ToString() => K switch
+    public Kind Kind; public string Text; public int Start = -1, End = -1;   // text is unquoted for Str/Quoted; Start..End is the source span
+    public Tok(Kind kind, string text, int start = -1, int end = -1) { Kind = kind; Text = text; Start = start; End = end; }
+    public bool IsWord(string w) => Kind == Kind.Word && string.Equals(Text, w, StringComparison.OrdinalIgnoreCase);
+    public bool Is(string op) => Kind == Kind.Op && Text == op;
+    public bool Name => Kind == Kind.Word || Kind == Kind.Quoted;
+    public override string ToString() => Kind switch
     {
-        K.Str => "'" + T.Replace("'", "''") + "'",
-        K.Quoted => T.Contains(']') ? "\"" + T.Replace("\"", "\"\"") + "\"" : "[" + T + "]",
-        K.Param => T.ToLowerInvariant(),          // parameter names match case-insensitively
-        _ => T
+        Kind.Str => "'" + Text.Replace("'", "''") + "'",
+        Kind.Quoted => Text.Contains(']') ? "\"" + Text.Replace("\"", "\"\"") + "\"" : "[" + Text + "]",
+        Kind.Param => Text.ToLowerInvariant(),          // parameter names match case-insensitively
+        _ => Text
     };
 }
 
@@ -44,24 +44,24 @@ static class Translator
                     if (s[i] == close) { if (i + 1 < n && s[i + 1] == close) { sb.Append(close); i += 2; continue; } i++; break; }
                     sb.Append(s[i++]);
                 }
-                r.Add(new Tok(c == '\'' ? K.Str : K.Quoted, sb.ToString(), st, i));
+                r.Add(new Tok(c == '\'' ? Kind.Str : Kind.Quoted, sb.ToString(), st, i));
             }
             else if (c == '@' || char.IsLetter(c) || c == '_' || c == '#')
             {
                 i++;
                 while (i < n && (char.IsLetterOrDigit(s[i]) || "_@#$".Contains(s[i]))) i++;
-                r.Add(new Tok(c == '@' ? K.Param : K.Word, s[st..i], st, i));
+                r.Add(new Tok(c == '@' ? Kind.Param : Kind.Word, s[st..i], st, i));
             }
             else if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(s[i + 1])))
             {
                 while (i < n && (char.IsLetterOrDigit(s[i]) || s[i] == '.')) i++;
-                r.Add(new Tok(K.Num, s[st..i], st, i));
+                r.Add(new Tok(Kind.Num, s[st..i], st, i));
             }
             else
             {
                 i++;
                 if (i < n && ((c == '<' && (s[i] == '=' || s[i] == '>')) || ((c == '>' || c == '!') && s[i] == '=') || (c == '|' && s[i] == '|'))) i++;
-                r.Add(new Tok(K.Op, s[st..i], st, i));
+                r.Add(new Tok(Kind.Op, s[st..i], st, i));
             }
         }
         return r;
@@ -87,12 +87,12 @@ static class Translator
     static bool StartsStatement(List<Tok> cur, List<Tok> t, int i)
     {
         var x = t[i];
-        if (x.W("insert") || x.W("update") || x.W("delete") || x.W("create")) return true;
-        if (x.W("set")) return i + 1 < t.Count && t[i + 1].W("nocount");
-        if (!x.W("select")) return false;
+        if (x.IsWord("insert") || x.IsWord("update") || x.IsWord("delete") || x.IsWord("create")) return true;
+        if (x.IsWord("set")) return i + 1 < t.Count && t[i + 1].IsWord("nocount");
+        if (!x.IsWord("select")) return false;
         var prev = cur[^1];
-        if (prev.W("union") || prev.W("all") || prev.W("except") || prev.W("intersect")) return false;
-        return !(cur[0].W("insert") && !cur.Any(c => c.W("values") || c.W("select")));
+        if (prev.IsWord("union") || prev.IsWord("all") || prev.IsWord("except") || prev.IsWord("intersect")) return false;
+        return !(cur[0].IsWord("insert") && !cur.Any(c => c.IsWord("values") || c.IsWord("select")));
     }
 
     static int Match(List<Tok> t, int open)
@@ -121,7 +121,7 @@ static class Translator
         for (int i = 0; i + 2 < t.Count; i++)
         {
             if ((i > 0 && t[i - 1].Is(".")) || !t[i].Name || !t[i + 1].Is(".") || !t[i + 2].Name) continue;
-            if (t[i].T.Equals("dbo", StringComparison.OrdinalIgnoreCase)) t.RemoveRange(i, 2);
+            if (t[i].Text.Equals("dbo", StringComparison.OrdinalIgnoreCase)) t.RemoveRange(i, 2);
             else if (i + 4 < t.Count && t[i + 3].Is(".") && t[i + 4].Name) t.RemoveRange(i, 4);
         }
     }
@@ -135,17 +135,17 @@ static class Translator
         // functions
         for (int i = 0; i + 1 < t.Count; i++)
         {
-            if (t[i].K != K.Word || !t[i + 1].Is("(")) continue;
-            if (t[i].W("getdate") && i + 2 < t.Count && t[i + 2].Is(")"))
-            { t.RemoveRange(i, 3); t.Insert(i, new Tok(K.Raw, "(datetime('now','localtime'))")); }
-            else if (t[i].W("isnull")) t[i] = new Tok(K.Word, "ifnull");
-            else if (t[i].W("cast"))
+            if (t[i].Kind != Kind.Word || !t[i + 1].Is("(")) continue;
+            if (t[i].IsWord("getdate") && i + 2 < t.Count && t[i + 2].Is(")"))
+            { t.RemoveRange(i, 3); t.Insert(i, new Tok(Kind.Raw, "(datetime('now','localtime'))")); }
+            else if (t[i].IsWord("isnull")) t[i] = new Tok(Kind.Word, "ifnull");
+            else if (t[i].IsWord("cast"))
             {
                 int m = Match(t, i + 1);
-                if (m >= 3 && t[m - 1].W("date") && t[m - 2].W("as")) { t.RemoveRange(m - 2, 2); t[i] = new Tok(K.Word, "todate"); }
+                if (m >= 3 && t[m - 1].IsWord("date") && t[m - 2].IsWord("as")) { t.RemoveRange(m - 2, 2); t[i] = new Tok(Kind.Word, "todate"); }
             }
         }
-        if (t.Count > 2 && t[0].W("create") && t[1].W("table")) t = FixTable(t);
+        if (t.Count > 2 && t[0].IsWord("create") && t[1].IsWord("table")) t = FixTable(t);
         Concat(t);
         return Emit(Top(t));
     }
@@ -169,12 +169,12 @@ static class Translator
             int b = a;
             while (b + 1 < plus.Count && plus[b].re + 1 == plus[b + 1].at) b++;
             if (plus.Skip(a).Take(b - a + 1).Any(p => p.str))
-                for (int k = a; k <= b; k++) t[plus[k].at] = new Tok(K.Op, "||");
+                for (int k = a; k <= b; k++) t[plus[k].at] = new Tok(Kind.Op, "||");
             a = b + 1;
         }
     }
 
-    static bool IsFunc(Tok f) => f.K == K.Word && StringFuncs.Any(f.W);
+    static bool IsFunc(Tok f) => f.Kind == Kind.Word && StringFuncs.Any(f.IsWord);
 
     static (int, bool) LeftOperand(List<Tok> t, int e)
     {
@@ -182,11 +182,11 @@ static class Translator
         if (x.Is(")"))
         {
             int o = MatchBack(t, e);
-            if (o > 0 && t[o - 1].K == K.Word) return (o - 1, IsFunc(t[o - 1]));
+            if (o > 0 && t[o - 1].Kind == Kind.Word) return (o - 1, IsFunc(t[o - 1]));
             return (o, false);
         }
-        if (x.K == K.Str) return (e, true);
-        if (x.K is K.Num or K.Param or K.Raw) return (e, false);
+        if (x.Kind == Kind.Str) return (e, true);
+        if (x.Kind is Kind.Num or Kind.Param or Kind.Raw) return (e, false);
         if (x.Name) return (e >= 2 && t[e - 1].Is(".") ? e - 2 : e, false);
         return (-1, false);
     }
@@ -194,10 +194,10 @@ static class Translator
     static (int, bool) RightOperand(List<Tok> t, int s)
     {
         var x = t[s];
-        if (x.K == K.Word && s + 1 < t.Count && t[s + 1].Is("(")) return (Match(t, s + 1), IsFunc(x));
+        if (x.Kind == Kind.Word && s + 1 < t.Count && t[s + 1].Is("(")) return (Match(t, s + 1), IsFunc(x));
         if (x.Is("(")) return (Match(t, s), false);
-        if (x.K == K.Str) return (s, true);
-        if (x.K is K.Num or K.Param or K.Raw) return (s, false);
+        if (x.Kind == Kind.Str) return (s, true);
+        if (x.Kind is Kind.Num or Kind.Param or Kind.Raw) return (s, false);
         if (x.Name) return (s + 2 < t.Count && t[s + 1].Is(".") ? s + 2 : s, false);
         return (-1, false);
     }
@@ -205,12 +205,12 @@ static class Translator
     // SELECT [DISTINCT] TOP n ... -> SELECT ... LIMIT n at the end of the statement
     static List<Tok> Top(List<Tok> t)
     {
-        int i = t.FindIndex(x => x.W("top"));
-        if (i < 1 || i + 1 >= t.Count || !(t[i - 1].W("select") || t[i - 1].W("distinct"))) return t;
+        int i = t.FindIndex(x => x.IsWord("top"));
+        if (i < 1 || i + 1 >= t.Count || !(t[i - 1].IsWord("select") || t[i - 1].IsWord("distinct"))) return t;
         var o = new List<Tok>(t);
         var n = o[i + 1];
         o.RemoveRange(i, 2);
-        o.Add(new Tok(K.Word, "LIMIT")); o.Add(new Tok(K.Raw, n.ToString()));
+        o.Add(new Tok(Kind.Word, "LIMIT")); o.Add(new Tok(Kind.Raw, n.ToString()));
         return o;
     }
 
@@ -234,8 +234,8 @@ static class Translator
     // name type[(n)] [IDENTITY(1,1) PRIMARY KEY] [DEFAULT ...]
     static List<Tok> Column(List<Tok> it)
     {
-        if (it.Any(x => x.W("identity"))) return new List<Tok> { it[0], new Tok(K.Raw, "INTEGER PRIMARY KEY AUTOINCREMENT") };
-        if (TextTypes.Any(it[1].W)) it.Insert(it.Count > 2 && it[2].Is("(") ? Match(it, 2) + 1 : 2, new Tok(K.Raw, "COLLATE NOCASE"));
+        if (it.Any(x => x.IsWord("identity"))) return new List<Tok> { it[0], new Tok(Kind.Raw, "INTEGER PRIMARY KEY AUTOINCREMENT") };
+        if (TextTypes.Any(it[1].IsWord)) it.Insert(it.Count > 2 && it[2].Is("(") ? Match(it, 2) + 1 : 2, new Tok(Kind.Raw, "COLLATE NOCASE"));
         return it;
     }
 
@@ -245,7 +245,7 @@ static class Translator
         var sb = new StringBuilder(); Tok prev = null;
         foreach (var x in t)
         {
-            if (prev != null && (prev.E < 0 || x.P != prev.E)) sb.Append(' ');
+            if (prev != null && (prev.End < 0 || x.Start != prev.End)) sb.Append(' ');
             sb.Append(x); prev = x;
         }
         return sb.ToString();
