@@ -274,23 +274,23 @@ namespace LANRERIA
                                                         string FirstName = dt_GmsData.Rows[i]["First Name"].ToString().Replace("'", "").Trim();
                                                         string LastName = dt_GmsData.Rows[i]["Last Name"].ToString().Replace("'", "").Trim();
                                                         string Dealer = dt_GmsData.Rows[i]["Dealer"].ToString().Replace("'", "").Trim();
-                                                        string Shrm_SvCtr = dt_GmsData.Rows[i]["Showroom"].ToString().Replace("'", "").Trim();
-                                                        string Address = dt_GmsData.Rows[i]["Location"].ToString().Replace("'", "").Trim();
-                                                        string City = "";
+                                                        string Address = dt_GmsData.Rows[i]["Showroom"].ToString().Replace("'", "").Trim();
+                                                        string City = dt_GmsData.Rows[i]["Location"].ToString().Replace("'", "").Trim();
+                                                        string Telephone = "";
                                                         string Email = dt_GmsData.Rows[i]["Email"].ToString().Replace("'", "").Trim();
                                                         string DealerCode = dt_GmsData.Rows[i]["Dealer Code"].ToString().Replace("'", "").Trim();
                                                         string Brand = dt_GmsData.Rows[i]["Brand"].ToString().Replace("'", "").Trim();
                                                         string Line = dt_GmsData.Rows[i]["Line"].ToString().Replace("'", "").Trim();
                                                         string EnquiryDate = dt_GmsData.Rows[i]["Create Date"].ToString().Replace("'", "").Trim();
                                                         string Language = dt_GmsData.Rows[i]["Entry Form"].ToString().Replace("'", "").Trim();
-                                                        string SourceSite = dt_GmsData.Rows[i]["Showroom"].ToString().Replace("'", "").Trim();
-                                                        string CampaignSource = dt_GmsData.Rows[i]["Lead Source"].ToString().Replace("'", "").Trim();
-                                                        string CampaignName = dt_GmsData.Rows[i]["Campaign Source"].ToString().Replace("'", "").Trim();
-                                                        string CampaignMedium = dt_GmsData.Rows[i]["Campaign Name"].ToString().Replace("'", "").Trim();
-                                                        string agent_comments = dt_GmsData.Rows[i]["Campaign Medium"].ToString().Replace("'", "").Trim();
-                                                        string User_Comments = dt_GmsData.Rows[i]["Create Date"].ToString().Replace("'", "").Trim();
+                                                        string Shrm_SvCtr = dt_GmsData.Rows[i]["Showroom"].ToString().Replace("'", "").Trim();
+                                                        string SourceSite = dt_GmsData.Rows[i]["Lead Source"].ToString().Replace("'", "").Trim();
+                                                        string CampaignSource = dt_GmsData.Rows[i]["Campaign Source"].ToString().Replace("'", "").Trim();
+                                                        string CampaignName = dt_GmsData.Rows[i]["Campaign Name"].ToString().Replace("'", "").Trim();
+                                                        string CampaignMedium = dt_GmsData.Rows[i]["Campaign Medium"].ToString().Replace("'", "").Trim();
+                                                        string Entry_Date = dt_GmsData.Rows[i]["Create Date"].ToString().Replace("'", "").Trim();
                                                         DateTime dtm = Convert.ToDateTime(EnquiryDate);
-                                                        string No = "";
+                                                        string User_Comments = "";
 
                                                         string sqlu = "Select * from t_user where toassign='Y' and isassigned is NULL";
                                                         SqlDataAdapter adapter2 = new SqlDataAdapter(sqlu, conn);
@@ -340,10 +340,10 @@ namespace LANRERIA
                                                             cmd.Parameters.AddWithValue("@Title", Title);
                                                             cmd.Parameters.AddWithValue("@FirstName", FirstName);
                                                             cmd.Parameters.AddWithValue("@LastName", LastName);
-                                                            cmd.Parameters.AddWithValue("@Address", Shrm_SvCtr);
-                                                            cmd.Parameters.AddWithValue("@City", Address);
+                                                            cmd.Parameters.AddWithValue("@Address", Address);
+                                                            cmd.Parameters.AddWithValue("@City", City);
                                                             cmd.Parameters.AddWithValue("@Mobile", Mobile);
-                                                            cmd.Parameters.AddWithValue("@Telephone", City);
+                                                            cmd.Parameters.AddWithValue("@Telephone", Telephone);
                                                             cmd.Parameters.AddWithValue("@Email", Email);
                                                             cmd.Parameters.AddWithValue("@Country", Country);
                                                             cmd.Parameters.AddWithValue("@Dealer", Dealer);
@@ -352,13 +352,13 @@ namespace LANRERIA
                                                             cmd.Parameters.AddWithValue("@Line", Line);
                                                             cmd.Parameters.AddWithValue("@EnquiryDate", dtm.ToString());
                                                             cmd.Parameters.AddWithValue("@Language", Language);
-                                                            cmd.Parameters.AddWithValue("@Shrm_SvCtr", SourceSite);
-                                                            cmd.Parameters.AddWithValue("@SourceSite", CampaignSource);
-                                                            cmd.Parameters.AddWithValue("@CampaignSource", CampaignName);
-                                                            cmd.Parameters.AddWithValue("@CampaignName", CampaignMedium);
-                                                            cmd.Parameters.AddWithValue("@CampaignMedium", agent_comments);
-                                                            cmd.Parameters.AddWithValue("@User_Comments", No);
-                                                            cmd.Parameters.AddWithValue("@Entry_Date", User_Comments);
+                                                            cmd.Parameters.AddWithValue("@Shrm_SvCtr", Shrm_SvCtr);
+                                                            cmd.Parameters.AddWithValue("@SourceSite", SourceSite);
+                                                            cmd.Parameters.AddWithValue("@CampaignSource", CampaignSource);
+                                                            cmd.Parameters.AddWithValue("@CampaignName", CampaignName);
+                                                            cmd.Parameters.AddWithValue("@CampaignMedium", CampaignMedium);
+                                                            cmd.Parameters.AddWithValue("@User_Comments", User_Comments);
+                                                            cmd.Parameters.AddWithValue("@Entry_Date", Entry_Date);
                                                             cmd.Parameters.AddWithValue("@userid", userno);
                                                             cmd.Parameters.AddWithValue("@DataSource", datasetname);
                                                             cmd.ExecuteNonQuery();
@@ -679,9 +679,9 @@ namespace LANRERIA
                                                             string FirstName = dt_GmsData.Rows[i]["First Name"].ToString().Replace("'", "").Trim();
                                                             string LastName = dt_GmsData.Rows[i]["Last Name"].ToString().Replace("'", "").Trim();
                                                             string Dealer = dt_GmsData.Rows[i]["Dealer"].ToString().Replace("'", "").Trim();
-                                                            string Shrm_SvCtr = dt_GmsData.Rows[i]["Showroom"].ToString().Replace("'", "").Trim();
-                                                            string Address = dt_GmsData.Rows[i]["Location"].ToString().Replace("'", "").Trim();
-                                                            string City = "";
+                                                            string Address = dt_GmsData.Rows[i]["Showroom"].ToString().Replace("'", "").Trim();
+                                                            string City = dt_GmsData.Rows[i]["Location"].ToString().Replace("'", "").Trim();
+                                                            string Telephone = "";
                                                             string Email = dt_GmsData.Rows[i]["Email"].ToString().Replace("'", "").Trim();
                                                             string DealerCode = dt_GmsData.Rows[i]["Dealer Code"].ToString().Replace("'", "").Trim();
                                                             string Brand = dt_GmsData.Rows[i]["Brand"].ToString().Replace("'", "").Trim();
@@ -689,15 +689,15 @@ namespace LANRERIA
                                                             string EnquiryDate =
                                                                 dt_GmsData.Rows[i]["Create Date"].ToString().Replace("'", "").Trim();
                                                             string Language = dt_GmsData.Rows[i]["Entry Form"].ToString().Replace("'", "").Trim();
-                                                            string SourceSite =
+                                                            string Shrm_SvCtr =
                                                                 dt_GmsData.Rows[i]["Showroom"].ToString().Replace("'", "").Trim();
-                                                            string CampaignSource =
+                                                            string SourceSite =
                                                                 dt_GmsData.Rows[i]["Lead Source"].ToString().Replace("'", "").Trim();
-                                                            string CampaignName =
+                                                            string CampaignSource =
                                                                 dt_GmsData.Rows[i]["Campaign Source"].ToString().Replace("'", "").Trim();
-                                                            string CampaignMedium =
+                                                            string CampaignName =
                                                                 dt_GmsData.Rows[i]["Campaign Name"].ToString().Replace("'", "").Trim();
-                                                            string agent_comments =
+                                                            string CampaignMedium =
                                                                 dt_GmsData.Rows[i]["Campaign Medium"].ToString().Replace("'", "").Trim();
                                                             DateTime dtm = Convert.ToDateTime(EnquiryDate);
 
@@ -749,10 +749,10 @@ namespace LANRERIA
                                                                 cmd.Parameters.AddWithValue("@Title", Title);
                                                                 cmd.Parameters.AddWithValue("@FirstName", FirstName);
                                                                 cmd.Parameters.AddWithValue("@LastName", LastName);
-                                                                cmd.Parameters.AddWithValue("@Address", Shrm_SvCtr);
-                                                                cmd.Parameters.AddWithValue("@City", Address);
+                                                                cmd.Parameters.AddWithValue("@Address", Address);
+                                                                cmd.Parameters.AddWithValue("@City", City);
                                                                 cmd.Parameters.AddWithValue("@Mobile", Mobile);
-                                                                cmd.Parameters.AddWithValue("@Telephone", City);
+                                                                cmd.Parameters.AddWithValue("@Telephone", Telephone);
                                                                 cmd.Parameters.AddWithValue("@Email", Email);
                                                                 cmd.Parameters.AddWithValue("@Country", Country);
                                                                 cmd.Parameters.AddWithValue("@Dealer", Dealer);
@@ -761,7 +761,7 @@ namespace LANRERIA
                                                                 cmd.Parameters.AddWithValue("@Line", Line);
                                                                 cmd.Parameters.AddWithValue("@EnquiryDate", dtm.ToString());
                                                                 cmd.Parameters.AddWithValue("@Language", Language);
-                                                                cmd.Parameters.AddWithValue("@Shrm_SvCtr", SourceSite);
+                                                                cmd.Parameters.AddWithValue("@Shrm_SvCtr", Shrm_SvCtr);
                                                                 cmd.Parameters.AddWithValue("@userid", userno);
                                                                 cmd.Parameters.AddWithValue("@DataSource", datasetname);
                                                                 cmd.ExecuteNonQuery();
