@@ -82,17 +82,17 @@ namespace LANRERIA
             }
             for (i = 1; i <= count; i++)
             {
-                int ed = 0;
+                int month = 0;
                 item = new ListItem();
                 if (i > 12)
                 {
-                    ed = i - 12;
+                    month = i - 12;
                 }
                 else
                 {
-                    ed = i;
+                    month = i;
                 }
-                switch (ed)
+                switch (month)
                 {
                     case 1:
                         item.Text = "January";
